@@ -1,0 +1,22 @@
+using System;
+using System.Globalization;
+using Lorvalor.Platform.Configuration.Enums.LocalMedia;
+
+namespace Lorvalor.Platform.Configuration.Converters
+{
+    public class StringToSortDirectionConverter : System.Windows.Data.IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            // Only the exact lowercase text "asc" maps to UP; "ASC", empty text and any other
+            // value give DOWN, and a non-string value fails the cast.
+            return (SortDirection) ((string) value == "asc" ? SortDirection.UP : SortDirection.DOWN);
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            // Any direction other than UP is written back as "desc".
+            return (SortDirection) value == SortDirection.UP ? "asc" : "desc";
+        }
+    }
+}
