@@ -8,15 +8,15 @@ namespace Lorvalor.Platform.Configuration.Converters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // Only the exact lowercase text "asc" maps to UP; "ASC", empty text and any other
-            // value give DOWN, and a non-string value fails the cast.
-            return (SortDirection) ((string) value == "asc" ? SortDirection.UP : SortDirection.DOWN);
+            // Only the exact lowercase text "asc" maps to Ascending; "ASC", empty text and any other
+            // value give Descending, and a non-string value fails the cast.
+            return (SortDirection) ((string) value == "asc" ? SortDirection.Ascending : SortDirection.Descending);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // Any direction other than UP is written back as "desc".
-            return (SortDirection) value == SortDirection.UP ? "asc" : "desc";
+            // Any direction other than Ascending is written back as "desc".
+            return (SortDirection) value == SortDirection.Ascending ? "asc" : "desc";
         }
     }
 }

@@ -7,9 +7,7 @@ using System.Reactive.Linq;
 using System.Windows.Media;
 using Lorvalor.Platform.Configuration.Converters;
 using Lorvalor.Platform.Configuration.Enums.Paths;
-using Lorvalor.Platform.Configuration.Enums.Update;
 using Lorvalor.Platform.Configuration.Interfaces;
-using Lorvalor.Platform.Configuration.ProtocolChecks;
 using Lorvalor.Platform.Configuration.Settings;
 using Lorvalor.Platform.Configuration.Types;
 using Lorvalor.Platform.Configuration.Types.Behavior;
@@ -21,7 +19,7 @@ using Lorvalor.Platform.Configuration.Types.Templates;
 using Lorvalor.Platform.Configuration.Utils;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using PathDirectory = Confman.PathDirectory;
+using static Lorvalor.Platform.Configuration.Confman;
 using NAudio.CoreAudioApi;
 using System.Web;
 
@@ -452,7 +450,7 @@ namespace Lorvalor.Platform.Configuration.Parser
                             {
                                 if (!string.IsNullOrEmpty(id) && startTimes != null && startTimes.Count > 0)
                                 {
-                                    TaskSettings taskMod = new TaskSettings("Task.Shutdown", id, null, startTimes, null, (reverseOne ? TaskSettings.OutDatedRunCall.Immediate : TaskSettings.OutDatedRunCall.Skip));
+                                    TaskSettings taskMod = new TaskSettings("Task.Shutdown", id, null, startTimes, null, (reverseOne ? TaskSettings.OutDatedRunCall.Last : TaskSettings.OutDatedRunCall.None));
                                     modulesTask.Add(taskMod);
                                 }
                                 else
@@ -467,7 +465,7 @@ namespace Lorvalor.Platform.Configuration.Parser
                             {
                                 if (!string.IsNullOrEmpty(id) && startTimes != null && startTimes.Count > 0)
                                 {
-                                    TaskSettings taskMod = new TaskSettings("Task.ScreenStandby", id, null, startTimes, null, (reverseOne ? TaskSettings.OutDatedRunCall.Immediate : TaskSettings.OutDatedRunCall.Skip));
+                                    TaskSettings taskMod = new TaskSettings("Task.ScreenStandby", id, null, startTimes, null, (reverseOne ? TaskSettings.OutDatedRunCall.Last : TaskSettings.OutDatedRunCall.None));
                                     modulesTask.Add(taskMod);
                                 }
                                 else
@@ -482,7 +480,7 @@ namespace Lorvalor.Platform.Configuration.Parser
                             {
                                 if (!string.IsNullOrEmpty(id) && startTimes != null && startTimes.Count > 0)
                                 {
-                                    TaskSettings taskMod = new TaskSettings("Task.Restart", id, null, startTimes, null, (reverseOne ? TaskSettings.OutDatedRunCall.Immediate : TaskSettings.OutDatedRunCall.Skip));
+                                    TaskSettings taskMod = new TaskSettings("Task.Restart", id, null, startTimes, null, (reverseOne ? TaskSettings.OutDatedRunCall.Last : TaskSettings.OutDatedRunCall.None));
                                     modulesTask.Add(taskMod);
                                 }
                                 else
@@ -690,9 +688,9 @@ namespace Lorvalor.Platform.Configuration.Parser
             LoggerSettings syslog = new LoggerSettings(
                 type: "Logger.Log4Net",
                 id: "Log4NetLogger01",
-                innerSettings: null,
-                directory: new Uri(PathDirectory.GetFolderPath(KnownFolder.Log)),
-                debug: GlobalSettings.Instance.LogDebugMessages);
+                innerModuleSettings: null,
+                target: new Uri(PathDirectory.GetFolderPath(KnownFolder.Log)),
+                logDebugMessages: GlobalSettings.Instance.LogDebugMessages);
             loggers.Add(syslog);
             #endregion
 

@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Reactive.Subjects;
 using Lorvalor.Platform.Common.Interfaces;
-using Lorvalor.Platform.Common.NativeProxy;
 using Lorvalor.Platform.Common.Types.Modern;
 using Lorvalor.Platform.Configuration.Enums.Paths;
 using Lorvalor.Platform.Configuration.Interfaces;

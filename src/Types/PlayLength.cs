@@ -18,7 +18,7 @@ namespace Lorvalor.Platform.Configuration.Types
 
 		public PlayLength() { }
 
-		public PlayLength(ContentEndedType endType, TimeSpan? timeLength, DateTime? preciseEndTime)
+		public PlayLength(ContentEndedType endType, TimeSpan? timeLength = null, DateTime? preciseEndTime = null)
 		{
 			this.TimeLength = timeLength;
 			this.EndType = endType;

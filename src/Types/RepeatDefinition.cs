@@ -20,7 +20,7 @@ namespace Lorvalor.Platform.Configuration.Types
 			this.RepeatCount = null;
 		}
 
-		public RepeatDefinition(DateTime? start, DateTime? end, TimeSpan? interval, long? repeatCount)
+		public RepeatDefinition(DateTime? start, DateTime? end, TimeSpan? interval, long? repeatCount = null)
 		{
 			this.Start = start;
 			this.End = end;

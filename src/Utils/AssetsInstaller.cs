@@ -1,6 +1,5 @@
 using System.IO;
 using Lorvalor.Platform.Configuration.Enums.Paths;
-using Lorvalor.Platform.Extensions;
 using System.Reflection;
 using System.Text;
 

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Xml.Linq;
 using Lorvalor.Platform.Common.Attributes;
-using Lorvalor.Platform.Common.NativeProxy;
 using Lorvalor.Platform.Common.Types.Modern;
 
 namespace Lorvalor.Platform.Configuration.Settings.Migration

@@ -5,7 +5,6 @@ using System.Text;
 using System.Xml.Serialization;
 using Lorvalor.Platform.Common.Attributes;
 using Lorvalor.Platform.Common.Interfaces;
-using Lorvalor.Platform.Common.NativeProxy;
 using Lorvalor.Platform.Common.Types.Modern;
 using Lorvalor.Platform.Configuration.Settings.Interfaces;
 using Lorvalor.Platform.Configuration.Settings.Migration;

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using Lorvalor.Platform.Common.Types.Modern;
 using Lorvalor.Platform.Configuration.Types.Behavior;
 using Lorvalor.Platform.Configuration.Types.Content;
-using Lorvalor.Platform.Configuration.Types.Media.Web;
 using Lorvalor.Platform.Configuration.Types.Templates;
 using Newtonsoft.Json;
 using Lorvalor.Platform.Configuration.Interfaces;

@@ -37,7 +37,7 @@ namespace Lorvalor.Platform.Configuration.Types.Settings
                 // shares an id and name.
                 Id = endTime.Ticks.ToString();
                 // The length runs until the precise end time of the slot.
-                Length = new PlayLength(PlayLength.ContentEndedType.PreciseEndTime, endTime: endTime);
+                Length = new PlayLength(PlayLength.ContentEndedType.PreciseEndTime, preciseEndTime: endTime);
             }
 
             /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Lorvalor.Platform.Common.Types.Json;
 using Lorvalor.Platform.Common.Types.Modern;
 using Lorvalor.Platform.Configuration.Types.Content;
 using Lorvalor.Platform.Configuration.Interfaces;

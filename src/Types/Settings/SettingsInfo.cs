@@ -1,6 +1,5 @@
 using System;
 using Lorvalor.Platform.Common.Interfaces;
-using Lorvalor.Platform.Common.Types.Json;
 using Newtonsoft.Json;
 
 namespace Lorvalor.Platform.Configuration.Types.Settings

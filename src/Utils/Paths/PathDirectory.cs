@@ -1,5 +1,4 @@
 using Lorvalor.Platform.Configuration.Enums.Paths;
-using Lorvalor.Platform.Extensions;
 using Lorvalor.Platform.Common.Types.Modern;
 
 namespace Lorvalor.Platform.Configuration.Utils.Paths

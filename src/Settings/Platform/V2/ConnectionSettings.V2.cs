@@ -43,17 +43,17 @@ namespace Lorvalor.Platform.Configuration.Settings.Platform.V2
 						//
 						// Module key
 						//
-						key: "RabbitMQCommunicator_RequestDownloadUri",
+						type: "RabbitMQCommunicator_RequestDownloadUri",
 
 						//
 						// RabbitMQ source
 						//
-						source: "SettingsReceiver01",
+						id: "SettingsReceiver01",
 
 						//
 						// Communicator configuration
 						//
-						config: new SettingsNode
+						innerModuleSettings: new SettingsNode
 						(
 							string.Empty, new List<SettingsNode>
 							{
@@ -133,8 +133,10 @@ namespace Lorvalor.Platform.Configuration.Settings.Platform.V2
 						//
 						// Module connection configuration
 						//
-						uri: this.MessagingUri,
-						heartbeat: TimeSpan.Zero
+						connectionUri: this.MessagingUri,
+						loginDetails: null,
+						keepConnection: true,
+						timeout: TimeSpan.Zero
 					),
 				};
 			}
@@ -147,19 +149,16 @@ namespace Lorvalor.Platform.Configuration.Settings.Platform.V2
 		[XmlIgnore]
 		public CommunicationHighLevelSettings DefaultServerCommunicator { get; } = new CommunicationHighLevelSettings
 		(
-			key: "HighLevelCommunicator",
-			name: "BasicServerCommunicator01",
-			config: null,
-			rsources: new[]
-			{
-				//
-				// Source modules handled by the high level communicator
+			type: "HighLevelCommunicator",
+			id: "BasicServerCommunicator01",
+			innerModuleSettings: null,
+			//
+			// Source modules handled by the high level communicator
 
-				"SettingsReceiver01",
-				"UpdateChecker01",
-				"ErrorReporter01",
-			},
-			heartbeat: TimeSpan.Zero
+			settingsDownloaderLowLevelModuleName: "SettingsReceiver01",
+			checkForUpdatesLowLevelModuleName: "UpdateChecker01",
+			messageReporterLowLevelModuleName: "ErrorReporter01",
+			timeout: TimeSpan.Zero
 		);
 		
 		public ConnectionSettings()

@@ -1,0 +1,14 @@
+// Stand-in for WPF's (PresentationFramework) System.Windows.Data.IValueConverter: WPF does not
+// exist under Mono.
+using System;
+using System.Globalization;
+
+namespace System.Windows.Data
+{
+    public interface IValueConverter
+    {
+        object Convert(object value, Type targetType, object parameter, CultureInfo culture);
+
+        object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture);
+    }
+}
