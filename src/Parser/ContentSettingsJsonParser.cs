@@ -55,15 +55,15 @@ namespace Lorvalor.Platform.Configuration.Parser
             string version = json["info"]["version"] == null ? string.Empty : ((JValue)json["info"]["version"]).Value.ToString();
             // A missing created date stays default(DateTime) before the UTC-to-local conversion.
             DateTime created = json["info"]["created"] == null ? default(DateTime) : (DateTime)((JValue)json["info"]["created"]).Value;
-            // created must be a UTC or unspecified DateTime; ConvertTimeFromUtc throws on a value
-            // of kind Local.
-            created = TimeZoneInfo.ConvertTimeFromUtc(created, TimeZoneInfo.Local);
+            // A date with a UTC offset is read as kind Local and is already local time; a UTC or
+            // unspecified one is converted.
+            created = created.Kind == DateTimeKind.Local ? created : TimeZoneInfo.ConvertTimeFromUtc(created, TimeZoneInfo.Local);
             string source = json["info"]["source"] == null ? string.Empty : ((JValue)json["info"]["source"]).Value.ToString();
             if (json["info"]["device"] != null) ((JValue)json["info"]["device"]).Value.ToString();
             // The update timestamp stays null when absent and is converted from UTC only when
             // present.
             DateTime? updated = json["info"]["updateTimestamp"] == null ? default(DateTime?) : (DateTime?)((JValue)json["info"]["updateTimestamp"]).Value;
-            updated = updated.HasValue ? TimeZoneInfo.ConvertTimeFromUtc(updated.Value, TimeZoneInfo.Local) : (DateTime?)null;
+            updated = updated.HasValue && updated.Value.Kind != DateTimeKind.Local ? TimeZoneInfo.ConvertTimeFromUtc(updated.Value, TimeZoneInfo.Local) : updated;
             string location = ((JValue)json["info"]["location"])?.Value.ToString() ?? string.Empty;
             string name = ((JValue)json["info"]["name"])?.Value.ToString() ?? string.Empty;
             string city = ((JValue)json["info"]["city"])?.Value.ToString() ?? string.Empty;
@@ -418,10 +418,11 @@ namespace Lorvalor.Platform.Configuration.Parser
                                                 if (days[n2 % 7])
                                                 {
                                                     nend = priorStamps[(n2 % 7)].Item2;
-                                                    // When the only enabled day found is the day itself,
-                                                    // its end is moved a week later so the length stays
+                                                    // When the end found is not after the start (the day
+                                                    // itself, or a day dated earlier in the coming week),
+                                                    // it is moved a week later so the length stays
                                                     // positive.
-                                                    if (n2 % 7 != dayIndx)
+                                                    if (nend > strt)
                                                     {
                                                         break;
                                                     }
@@ -1613,7 +1614,7 @@ namespace Lorvalor.Platform.Configuration.Parser
                 // repeat is only validated as an integer; it is not stored.
                 if (node["repeat"] != null) int.Parse(((JValue)node["repeat"]).Value.ToString());
                 // endTime is parsed with the current culture.
-                DateTime? endTime = node["endTime"] != null ? (DateTime?)DateTime.Parse(((JValue)node["endTime"]).Value.ToString()) : default(DateTime?);
+                DateTime? endTime = node["endTime"] != null && node["endTime"].Type != JTokenType.Null ? (DateTime?)DateTime.Parse(((JValue)node["endTime"]).Value.ToString()) : default(DateTime?);
 
                 setNode = new PlayLength(type, timeLength, endTime);
 
@@ -1686,7 +1687,8 @@ namespace Lorvalor.Platform.Configuration.Parser
             return newPlan;
         }
         /// <summary>
-        /// NENI IMPLEMENTOVANO!
+        /// Writes info, the media used by the media modules and the visual controller's first
+        /// screen; the other sections are not written.
         /// </summary>
         /// <param name="settings"></param>
         /// <returns></returns>
@@ -1753,8 +1755,8 @@ namespace Lorvalor.Platform.Configuration.Parser
                 {
                     JArray screen = new JArray();
                     screen.Add(new JObject(
-                        new JProperty("id", settings.VisualController.AppLayout.First().Key),
-                        new JProperty("name", settings.VisualController.AppLayout.First().Key),
+                        new JProperty("id", settings.VisualController.AppLayout.First().Key.Id),
+                        new JProperty("name", settings.VisualController.AppLayout.First().Key.Id),
                         new JProperty("ref", new JObject(
                             new JProperty("type", "layout"),
                             new JProperty("id", settings.VisualController.AppLayout.First().Value.Id)))
@@ -1774,7 +1776,7 @@ namespace Lorvalor.Platform.Configuration.Parser
                 }
             }
 
-            return string.Empty;
+            return main.ToString();
         }
 
         /// <summary>
@@ -1802,8 +1804,8 @@ namespace Lorvalor.Platform.Configuration.Parser
             #region VISUAL CONTROLLER SETTINGS
             JArray screen = new JArray();
             screen.Add(new JObject(
-                new JProperty("id", settings.VisualController.AppLayout.First().Key),
-                new JProperty("name", settings.VisualController.AppLayout.First().Key),
+                new JProperty("id", settings.VisualController.AppLayout.First().Key.Id),
+                new JProperty("name", settings.VisualController.AppLayout.First().Key.Id),
                 new JProperty("ref", new JObject(
                     new JProperty("type", "layout"),
                     new JProperty("id", "mainLayout")
@@ -1867,9 +1869,6 @@ namespace Lorvalor.Platform.Configuration.Parser
                     mediaArray.Add(mediaItem);
                 });
             });
-            JProperty mediaProp = new JProperty(new JProperty("commonContent",
-                new JObject(new JProperty("medium", mediaArray))));
-            main.Add(mediaProp);
             #endregion
 
             #region PLAYLIST SETTINGS
@@ -1936,8 +1935,7 @@ namespace Lorvalor.Platform.Configuration.Parser
                 );
 
             layoutArray.Add(mainLayout);
-            // commonContent is added a second time with playlist and layout, repeating the same
-            // medium array.
+            // commonContent carries the medium array together with playlist and layout.
             JProperty layoutProp = new JProperty(new JProperty("commonContent", new JObject(
                 new JProperty("medium", mediaArray),
                 new JProperty("playlist", playlistArray),
@@ -1948,7 +1946,7 @@ namespace Lorvalor.Platform.Configuration.Parser
 
             // The output is wrapped as a "main" property so Parse reads it through the main
             // branch.
-            return new JProperty("main", main).ToString();
+            return new JObject(new JProperty("main", main)).ToString();
 
         }
 

@@ -80,6 +80,7 @@ namespace Lorvalor.Platform.Configuration.Settings
 
                         contentSettings = settings.Settings;
                         contentSettingsSource = settings.Source;
+                        errors = errors.Concat(settings.Result.Errors).ToList();
                         // An overwrite embedded in the main settings wins over the separate
                         // overwrite source.
                         if (settings.SettingsOverWrite != null)

@@ -17,7 +17,7 @@ namespace Lorvalor.Platform.Configuration.Tests
         }
 
         [Fact]
-        public void LoadContentSettings_DecodesFileAndPublishesSettings()
+        public void LoadContentSettings_DecodesFilePublishesSettingsAndReportsBadItems()
         {
             var logger = new TestLogger();
             ContentSettings published = null;
@@ -35,6 +35,8 @@ namespace Lorvalor.Platform.Configuration.Tests
             Assert.Equal(new[] { "m1", "m2", "s1" }, settings.MediaList.Select(m => m.Id));
             Assert.Equal("Intro & Outro", settings.MediaList[0].Name);
             Assert.Equal("kiosk-7", GlobalSettings.Instance.DeviceName);
+            Assert.Contains(logger.Warnings, w => w.Contains("Medium m3"));
+            Assert.Contains(logger.Warnings, w => w.Contains("reboot"));
         }
 
         [Fact]

@@ -118,10 +118,9 @@ namespace Lorvalor.Platform.Configuration.Types.Settings
             // or this line throws.
             if (VisualController.AppLayout == null || VisualController.AppLayout.Count == 0)
             {
-                // Rebuilds the controller, keeping type, id, inner settings, volume, focus pause
-                // and idle behaviour, but SuperEngineSettings is not passed and so falls back to
-                // null.
-                VisualController = new ControllerSettings(visualController.Type, visualController.Id, visualController.InnerModuleSettings, GetDefaultAppLayout(), visualController.GlobalVolume, visualController.PauseOnLostFocus, visualController.AppIdleBehaviour);
+                // Rebuilds the controller, keeping type, id, inner settings, volume, focus pause,
+                // idle behaviour and SuperEngineSettings.
+                VisualController = new ControllerSettings(visualController.Type, visualController.Id, visualController.InnerModuleSettings, GetDefaultAppLayout(), visualController.GlobalVolume, visualController.PauseOnLostFocus, visualController.AppIdleBehaviour, visualController.SuperEngineSettings);
             }
             Media = media;
             CommunicationsLowLevel = communicationsLowLevel;
