@@ -41,7 +41,7 @@ namespace Lorvalor.Platform.Configuration.Tests
             Assert.Contains(result.Result.Errors, e => e.Message.Contains("Medium m3") && e.Message.Contains("url"));
             Assert.Contains(result.Result.Errors, e => e.Message.Contains("media modul neobsahuje uzly: type"));
             Assert.Contains(result.Result.Errors, e => e.Message.Contains("neznamy typ task modulu: reboot"));
-            Assert.Equal("Lobby", settings.Info.Location);
+            Assert.Equal("Main Lobby", settings.Info.Location);
 
             // Media: a url without a scheme gets http, percentages become fractions, params are
             // URL-decoded and nested; a stream needs no url.

@@ -31,7 +31,7 @@ namespace Lorvalor.Platform.Configuration.Tests
             }
 
             Directory.CreateDirectory(ProfileFolder);
-            File.Copy(DataFile("client_settings.xml"), PlatformSettingsFile);
+            ResetPlatformSettingsFile();
 
             if (!ProfileManager.SetStartupProfile(new PlatformProfile(ProfileDataFolder)))
             {
@@ -44,6 +44,15 @@ namespace Lorvalor.Platform.Configuration.Tests
 
         public static void Ensure()
         {
+        }
+
+        /// <summary>
+        /// Puts the old (V1) platform settings file back in the profile, with no backup beside it.
+        /// </summary>
+        public static void ResetPlatformSettingsFile()
+        {
+            File.Copy(DataFile("client_settings.xml"), PlatformSettingsFile, true);
+            File.Delete(PlatformSettingsFile + ".bak");
         }
 
         public static string DataFile(string name)
