@@ -15,10 +15,10 @@ namespace System.Windows.Media
 
     public struct Color : IEquatable<Color>
     {
-        public byte A { get; set; }
-        public byte R { get; set; }
-        public byte G { get; set; }
-        public byte B { get; set; }
+        public byte A { get; private set; }
+        public byte R { get; private set; }
+        public byte G { get; private set; }
+        public byte B { get; private set; }
 
         public static Color FromArgb(byte a, byte r, byte g, byte b)
         {
@@ -38,15 +38,6 @@ namespace System.Windows.Media
         public override int GetHashCode()
         {
             return (A << 24) | (R << 16) | (G << 8) | B;
-        }
-
-        public static bool operator ==(Color left, Color right) => left.Equals(right);
-
-        public static bool operator !=(Color left, Color right) => !left.Equals(right);
-
-        public override string ToString()
-        {
-            return $"#{A:X2}{R:X2}{G:X2}{B:X2}";
         }
     }
 

@@ -31,7 +31,7 @@ namespace Lorvalor.Platform.Configuration.Tests
             Assert.True(loaded);
             var settings = SettingsManager.Instance.ContentSettings;
             Assert.Same(settings, published);
-            Assert.Equal(CONTENT_FILE, settings.Source);
+            Assert.Equal((string)CONTENT_FILE, settings.Source);
             Assert.Equal(new[] { "m1", "m2", "s1" }, settings.MediaList.Select(m => m.Id));
             Assert.Equal("Intro & Outro", settings.MediaList[0].Name);
             Assert.Equal("kiosk-7", GlobalSettings.Instance.DeviceName);

@@ -21,16 +21,6 @@ namespace Lorvalor.Platform.Common.Types.Modern
             return path?._path;
         }
 
-        public override bool Equals(object obj)
-        {
-            return obj is FilePath other && string.Equals(_path, other._path);
-        }
-
-        public override int GetHashCode()
-        {
-            return _path?.GetHashCode() ?? 0;
-        }
-
         public override string ToString()
         {
             return _path;
