@@ -210,7 +210,7 @@ namespace Lorvalor.Platform.Configuration.Tests
 
             Assert.True(reparsed.Result.OK);
             Assert.Empty(reparsed.Result.Errors);
-            Assert.Equal(new[] { "m1", "m2" }, reparsed.Settings.MediaList.Select(m => m.Id).Distinct());
+            Assert.Equal(new[] { "m1", "m2", "s1" }, reparsed.Settings.MediaList.Select(m => m.Id).Distinct());
             Assert.Equal(TimeSpan.FromSeconds(12.5), reparsed.Settings.MediaList.First(m => m.Id == "m2").DefaultLength.TimeLength);
             var mainPlaylist = reparsed.Settings.Media.Single().Content;
             Assert.Equal(settings.Media.SelectMany(m => m.Content.UsedContent).Select(m => m.Id), mainPlaylist.UsedContent.Select(m => m.Id));
@@ -226,7 +226,7 @@ namespace Lorvalor.Platform.Configuration.Tests
             var reparsed = new ContentSettingsJsonParser(null).Parse(parser.Compose(settings));
 
             Assert.True(reparsed.Result.OK);
-            Assert.Equal(new[] { "m1", "m2" }, reparsed.Settings.MediaList.Select(m => m.Id).Distinct());
+            Assert.Equal(new[] { "m1", "m2", "s1" }, reparsed.Settings.MediaList.Select(m => m.Id).Distinct());
             Assert.Equal("display1", reparsed.Settings.VisualController.AppLayout.Single().Key.Id);
             Assert.Equal(settings.Info.Version, reparsed.Settings.Info.Version);
         }
