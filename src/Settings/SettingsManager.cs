@@ -79,7 +79,7 @@ namespace Lorvalor.Platform.Configuration.Settings
         /// </summary>
         public static bool StartFirstRunWizard()
         {
-            var process = Process.Start("Setup.exe");
+            using var process = Process.Start("Setup.exe");
 
             process?.WaitForExit();
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Xml.Linq;
 using Lorvalor.Platform.Common.Types.Modern;
@@ -56,6 +57,8 @@ namespace Lorvalor.Platform.Configuration.Tests
             Assert.True(SettingsManager.Instance.LoadPlatformSettings());
             SettingsManager.Instance.PlatformSettings.Connection.SoftwareId = "SW-456";
             SettingsManager.Instance.PlatformSettings.Barcode.NewLine = "\r\n";
+            // The invariant culture is written as an empty element.
+            SettingsManager.Instance.PlatformSettings.Localization.Language = CultureInfo.InvariantCulture;
 
             Assert.True(SettingsManager.Instance.SavePlatformSettings(new TestLogger()));
 
@@ -66,6 +69,7 @@ namespace Lorvalor.Platform.Configuration.Tests
             Assert.Equal("SW-456", saved.Connection.SoftwareId);
             Assert.Equal("\r\n", (string)saved.Barcode.NewLine);
             Assert.Equal(800.0, saved.Windows[0].Width);
+            Assert.Equal(CultureInfo.InvariantCulture, (CultureInfo)saved.Localization.Language);
         }
 
         [Fact]
@@ -87,9 +91,13 @@ namespace Lorvalor.Platform.Configuration.Tests
         }
 
         [Fact]
-        public void ReadPlatformSettingsFromFile_GivesNullForUnknownVersionOrMissingFile()
+        public void ReadPlatformSettingsFromFile_ReadsEmptyElementsAndGivesNullForUnknownVersionOrMissingFile()
         {
             var path = Path.Combine(Path.GetTempPath(), "lorvalor-unknown-version.xml");
+            File.WriteAllText(path, "<Settings version=\"V2\"><Barcode><NewLine /><Beep>off</Beep></Barcode></Settings>");
+            var emptyNewLine = SettingsManager.ReadPlatformSettingsFromFile((FilePath)path);
+            Assert.Equal(new[] { "", "off" }, new[] { (string)emptyNewLine.Barcode.NewLine, emptyNewLine.Barcode.Beep });
+
             File.WriteAllText(path, "<Settings version=\"V9\"><Connection><SoftwareId>X</SoftwareId></Connection></Settings>");
             var logger = new TestLogger();
 

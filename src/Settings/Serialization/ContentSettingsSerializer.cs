@@ -34,13 +34,10 @@ namespace Lorvalor.Platform.Configuration.Settings.Serialization
 
             try
             {
-                // The reader is closed only on success. When deserialization throws, the reader is
-                // left open.
-                var sr = new StreamReader(source);
+                // The reader is closed on success and when deserialization throws.
+                using var sr = new StreamReader(source);
 
                 result = JsonConvert.DeserializeObject<ContentSettings>(sr.ReadToEnd());
-
-                sr.Close();
             }
             catch (Exception e)
             {

@@ -65,11 +65,9 @@ namespace Lorvalor.Platform.Configuration.Settings.Serialization
 
         public void ReadXml(XmlReader reader)
         {
-            // ReadString and then ReadEndElement consume the element's text and its closing tag.
-            // Both calls are needed so the serializer continues at the next sibling.
-            var readString = reader.ReadString();
-
-            reader.ReadEndElement();
+            // Consumes the element's text and its closing tag, or an empty element, so the
+            // serializer continues at the next sibling.
+            var readString = reader.ReadElementContentAsString();
 
             Value = Convert(readString);
         }

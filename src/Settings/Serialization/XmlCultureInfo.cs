@@ -61,9 +61,7 @@ namespace Lorvalor.Platform.Configuration.Settings.Serialization
 
         public void ReadXml(XmlReader reader)
         {
-            var readString = reader.ReadString();
-
-            reader.ReadEndElement();
+            var readString = reader.ReadElementContentAsString();
 
             Value = Convert(readString);
         }

@@ -38,7 +38,7 @@ namespace Lorvalor.Platform.Configuration.Settings.Serialization
 
                 var givenDirectory = Path.GetDirectoryName(source) ?? string.Empty;
 
-                if (!Directory.Exists(givenDirectory))
+                if (givenDirectory.Length > 0 && !Directory.Exists(givenDirectory))
                 {
                     Directory.CreateDirectory(givenDirectory);
                 }

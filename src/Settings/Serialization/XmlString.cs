@@ -52,9 +52,7 @@ namespace Lorvalor.Platform.Configuration.Settings.Serialization
         /// </summary>
         public void ReadXml(XmlReader reader)
         {
-            var readString = reader.ReadString();
-
-            reader.ReadEndElement();
+            var readString = reader.ReadElementContentAsString();
 
             foreach (var escapedSymbol in ESCAPED_SYMBOLS)
             {

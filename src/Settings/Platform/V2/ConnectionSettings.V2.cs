@@ -165,18 +165,18 @@ namespace Lorvalor.Platform.Configuration.Settings.Platform.V2
 		{}
 
 		/// <summary>
-		/// Migration from the old layout; only the first low-level module is used, and First()
-		/// throws when the old array is empty.
+		/// Migration from the old layout; only the first low-level module is used, and an empty
+		/// old array leaves both URIs null.
 		/// </summary>
 		public ConnectionSettings([NotNull] PlatformSettingsV1 v1)
 		{
 			this.SoftwareId = v1.SoftwareId;
 
-			ServerCommunicatorLowLevelModule low_level_server_communicator = v1.ServerCommunicatorLowLevelModules.First();
+			ServerCommunicatorLowLevelModule low_level_server_communicator = v1.ServerCommunicatorLowLevelModules.FirstOrDefault();
 
-			this.MessagingUri = low_level_server_communicator.ConnectionUri;
+			this.MessagingUri = low_level_server_communicator?.ConnectionUri;
 			// Assumes the first module's Inner is set; a null Inner throws here.
-			this.DownloadUri = low_level_server_communicator.Inner.DownloadUri;
+			this.DownloadUri = low_level_server_communicator?.Inner.DownloadUri;
 		}
 	}
 }
