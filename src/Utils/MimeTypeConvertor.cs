@@ -56,7 +56,7 @@ namespace Lorvalor.Platform.Configuration.Utils
 
 			{ ".swf",  new ExtensionInformation ("application/x-shockwave-flash", MediaKind.Flash) },
 			{ ".pdf",  new ExtensionInformation ("application/pdf", MediaKind.Pdf) },
-			{ ".xps",  new ExtensionInformation ("application/vnd.ms-xpsdocumentsd", MediaKind.PowerPoint) },
+			{ ".xps",  new ExtensionInformation ("application/vnd.ms-xpsdocument", MediaKind.PowerPoint) },
 
 			{ ".srt",  new ExtensionInformation ("text/plain", MediaKind.Srt) },
 		};

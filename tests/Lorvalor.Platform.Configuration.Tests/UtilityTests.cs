@@ -23,6 +23,7 @@ namespace Lorvalor.Platform.Configuration.Tests
         public void MimeTypeConvertor_MapsKnownExtensionsAndRejectsOthers()
         {
             Assert.Equal("video/mp4", MimeTypeConvertor.MimeTypeFromExtension(".m4v"));
+            Assert.Equal("application/vnd.ms-xpsdocument", MimeTypeConvertor.MimeTypeFromExtension(".xps"));
             Assert.Equal(MediaKind.PowerPoint, MimeTypeConvertor.MediaKindFromExtension(".xps"));
             Assert.Contains(".srt", MimeTypeConvertor.GetSupportedExtensions());
             Assert.Contains(Tuple.Create(".pdf", MediaKind.Pdf), MimeTypeConvertor.GetExtensionMediaKind());

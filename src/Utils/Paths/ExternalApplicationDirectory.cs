@@ -91,7 +91,7 @@ namespace Lorvalor.Platform.Configuration.Utils.Paths
 			{
 				foreach (var regItem in this.DirectoryItem.RegistryPaths)
 				{
-					RegistryKey rk = Registry.LocalMachine.OpenSubKey(regItem.KeyPath);
+					using RegistryKey rk = Registry.LocalMachine.OpenSubKey(regItem.KeyPath);
 					if (rk == null) continue;
 
 					var pathValue = this.ReadRegistryKey(rk, regItem);
@@ -239,7 +239,7 @@ namespace Lorvalor.Platform.Configuration.Utils.Paths
 				string keyPath = Path.Combine(info.KeyPath, version);
 
 				//a zkusíme z ní číst dál
-				var newRk = Registry.LocalMachine.OpenSubKey(keyPath);
+				using var newRk = Registry.LocalMachine.OpenSubKey(keyPath);
 				if (newRk == null) return null;
 
 				return base.ReadRegistryKey(newRk, info);
