@@ -92,8 +92,9 @@ namespace Lorvalor.Platform.Configuration.Parser
                 errors.Add(new Exception("Complete settings JSON neobsahuje uzel: info."));
             }
             // The flag is reset per node and then set again only if a task targets a hidden
-            // display.
+            // display; the background modules are collected per node too.
             _hasHiddenContent = false;
+            _bgModules = new List<MediaModuleSettings>();
             #endregion
 
             #region GENERATE HIDDEN CONTENT INFO
@@ -523,7 +524,7 @@ namespace Lorvalor.Platform.Configuration.Parser
                 {
                     try
                     {
-                        var devEnum = new MMDeviceEnumerator();
+                        using var devEnum = new MMDeviceEnumerator();
                         foreach (MMDevice endpoint in devEnum.EnumerateAudioEndPoints(DataFlow.All, DeviceState.All))
                         {
                             try
@@ -537,6 +538,10 @@ namespace Lorvalor.Platform.Configuration.Parser
                             catch
                             {
 
+                            }
+                            finally
+                            {
+                                endpoint.Dispose();
                             }
                         }
                         // This line is reached only if enumeration did not throw; otherwise the
@@ -681,8 +686,7 @@ namespace Lorvalor.Platform.Configuration.Parser
             #endregion
 
             #region VYTVORENI OSTATNICH MODULU
-            // Background modules created while resolving layouts are appended. _bgModules is never
-            // cleared, so it keeps growing across parses on the same instance.
+            // Background modules created while resolving this node's layouts are appended.
             modules.AddRange(_bgModules);
 
             List<LoggerSettings> loggers = new List<LoggerSettings>();

@@ -9,7 +9,6 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Security.Cryptography.X509Certificates;
-using System.Text;
 
 namespace Lorvalor.Platform.Configuration.Parser
 {
@@ -203,7 +202,7 @@ namespace Lorvalor.Platform.Configuration.Parser
                     if (value != null)
                     {
                         valueString =
-                            Encoding.UTF8.GetString(((X509Certificate) value).Export(X509ContentType.Cert));
+                            Convert.ToBase64String(((X509Certificate) value).Export(X509ContentType.Cert));
                     }
                 }
                 else if (SettingsTreeTranslator.TypeDetector.IsTimespan(type))
@@ -218,7 +217,7 @@ namespace Lorvalor.Platform.Configuration.Parser
                 {
                     if (value != null)
                     {
-                        valueString = value.ToString();
+                        valueString = Convert.ToString(value, CultureInfo.InvariantCulture);
                     }
                 }
                 else if (SettingsTreeTranslator.TypeDetector.IsBool(type))
@@ -246,7 +245,14 @@ namespace Lorvalor.Platform.Configuration.Parser
                         Type valueType = null;
 
                        // The element type comes from the declared type, not the runtime type, so
-                       // each item keeps the declared element type as its own declared type.
+                       // each item keeps the declared element type as its own declared type. A
+                       // declared type that is neither generic nor an array gives way to the
+                       // runtime type.
+                       if (!valueDefinedType.IsArray && !valueDefinedType.IsGenericType)
+                        {
+                            valueDefinedType = type;
+                        }
+
                        if (valueDefinedType.IsArray)
                         {
                             if (valueDefinedType.HasElementType)
@@ -256,8 +262,7 @@ namespace Lorvalor.Platform.Configuration.Parser
                         }
                         else
                         {
-                            // Takes the first generic argument of the declared type, so the
-                            // declared type must be generic here.
+                            // Takes the first generic argument of the declared type.
                             valueType = valueDefinedType.GetGenericArguments()[0];
                         }
 
@@ -392,9 +397,11 @@ namespace Lorvalor.Platform.Configuration.Parser
                     }
                     else if (SettingsTreeTranslator.TypeDetector.IsUri(type))
                     {
-                        // Unlike the other branches, this is not guarded against an empty value,
-                        // so an empty or relative string throws here.
-                        returnValue = new Uri(currentNode.Value);
+                        // An empty value gives null; a relative original string stays relative.
+                        if (!string.IsNullOrEmpty(currentNode.Value))
+                        {
+                            returnValue = new Uri(currentNode.Value, UriKind.RelativeOrAbsolute);
+                        }
                     }
                     else if (SettingsTreeTranslator.TypeDetector.IsCert(type))
                     {
@@ -402,7 +409,7 @@ namespace Lorvalor.Platform.Configuration.Parser
                         {
                             try
                             {
-                                returnValue = new X509Certificate(Encoding.UTF8.GetBytes(currentNode.Value));
+                                returnValue = new X509Certificate(Convert.FromBase64String(currentNode.Value));
                             }
                             catch (Exception ex)
                             {
@@ -536,10 +543,10 @@ namespace Lorvalor.Platform.Configuration.Parser
                             {
                                 if (currentNode.Attributes.Any(kv => kv.Key == "ObjectName"))
                                 {
-                                    // Type.GetType with a full name but no assembly name finds
-                                    // only types in the calling assembly or mscorlib. Otherwise it
-                                    // returns null.
-                                    type = Type.GetType(currentNode.Attributes["ObjectName"]);
+                                    // The full name carries no assembly name, so a type outside
+                                    // this assembly and mscorlib is found among the loaded ones.
+                                    var objectName = currentNode.Attributes["ObjectName"];
+                                    type = Type.GetType(objectName) ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(objectName)).FirstOrDefault(t => t != null);
                                 }
                             }
                             Dictionary<string, Tuple<Type, object>> myProperties = new Dictionary<string, Tuple<Type, object>>();

@@ -149,7 +149,7 @@ namespace Lorvalor.Platform.Configuration.Parser
                     myNodeType = SettingsConstructionNode.Type.Value;
                     if (value != null)
                     {
-                        myStringVal = value.ToString();
+                        myStringVal = Convert.ToString(value, CultureInfo.InvariantCulture);
                     }
                 }
                     //Handle bool
@@ -176,8 +176,13 @@ namespace Lorvalor.Platform.Configuration.Parser
                     myNodeType = SettingsConstructionNode.Type.List;
                     if (value != null)
                     {
-                        //Get inner type
+                        //Get inner type; a declared type that is neither generic nor an array gives way to the runtime type
                         Type innerType = null;
+                        if (!valueDefinedType.IsArray && !valueDefinedType.IsGenericType)
+                        {
+                            valueDefinedType = valueType;
+                        }
+
                         if (valueDefinedType.IsArray)
                         {
                             if (valueDefinedType.HasElementType)
@@ -257,7 +262,7 @@ namespace Lorvalor.Platform.Configuration.Parser
                             var attributes = x.GetCustomAttributes(false).ToList().Select(k => (Attribute)(k)).ToList();
                             var awo = attributes.Any(a => attrsWithOnly.Select(c => c.GetType()).Contains(a.GetType()));
                             var awt = attributes.Any(a => attrsWithout.Select(c => c.GetType()).Contains(a.GetType()));
-                            if (attrsWithOnly.Count == 0 | (awo && !awt))
+                            if ((attrsWithOnly.Count == 0 || awo) && !awt)
                             {
                                 var pType = x.PropertyType;
                                 var inner = ReflectObjectToTree(pName, y, pType, null, attrsWithout);
@@ -552,7 +557,8 @@ namespace Lorvalor.Platform.Configuration.Parser
                     {
                         if (!string.IsNullOrEmpty(source.ObjectName))
                         {
-                            type = Type.GetType(source.ObjectName);
+                            // The name carries no assembly name, so the loaded assemblies are searched too.
+                            type = Type.GetType(source.ObjectName) ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(source.ObjectName)).FirstOrDefault(t => t != null);
                         }
                     }
 
@@ -567,7 +573,7 @@ namespace Lorvalor.Platform.Configuration.Parser
                         //Check if this version and version exception defines the property's value
                         var requirementsOk = attributes.Any(a => attrsWithOnly.Select(c => c.GetType()).Contains(a.GetType()));
                         var removeSelf = attributes.Any(a => attrsWithout.Select(c => c.GetType()).Contains(a.GetType()));
-                        if (attrsWithOnly.Count == 0 | (requirementsOk && !removeSelf))
+                        if ((attrsWithOnly.Count == 0 || requirementsOk) && !removeSelf)
                         {
                             var pName = x.Name;
                             var pType = x.PropertyType;
@@ -720,14 +726,14 @@ namespace Lorvalor.Platform.Configuration.Parser
                                 break;
                             case TypeCode.Decimal:
                                 decimal decimalParse;
-                                if (decimal.TryParse(val, out decimalParse))
+                                if (decimal.TryParse(val, NumberStyles.Number, CultureInfo.InvariantCulture, out decimalParse))
                                 {
                                     value = decimalParse;
                                 }
                                 break;
                             case TypeCode.Double:
                                 double doubleParse;
-                                if (double.TryParse(val, out doubleParse))
+                                if (double.TryParse(val, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out doubleParse))
                                 {
                                     value = doubleParse;
                                 }
@@ -762,7 +768,7 @@ namespace Lorvalor.Platform.Configuration.Parser
                                 break;
                             case TypeCode.Single:
                                 float floatParse;
-                                if (float.TryParse(val, out floatParse))
+                                if (float.TryParse(val, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out floatParse))
                                 {
                                     value = floatParse;
                                 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Media;
 using Lorvalor.Platform.Configuration.Enums;
+using Lorvalor.Platform.Configuration.Interfaces;
 using Lorvalor.Platform.Configuration.Parser;
 using Lorvalor.Platform.Configuration.Settings;
 using Lorvalor.Platform.Configuration.Types;
@@ -33,7 +34,8 @@ namespace Lorvalor.Platform.Configuration.Tests
         [Fact]
         public void Parse_ContentSettingsFile_BuildsEverySectionAndReportsBadItems()
         {
-            var result = new ContentSettingsJsonParser(null).Parse(_source);
+            var parser = new ContentSettingsJsonParser(null);
+            var result = parser.Parse(_source);
             var settings = result.Settings;
 
             Assert.True(result.Result.OK);
@@ -106,6 +108,38 @@ namespace Lorvalor.Platform.Configuration.Tests
             Assert.Equal("display1 ContentChange p2", behavior.Action.ToString());
 
             Assert.Equal("root.display2.primary", settings.ContentTasks.Single().Target);
+
+            // A second parse on the same parser builds the same background module again.
+            Assert.Equal(settings.Media.Select(m => m.Id), parser.Parse(_source).Settings.Media.Select(m => m.Id));
+        }
+
+        [Fact]
+        public void ParsedSettings_CompareByValue()
+        {
+            var first = new ContentSettingsJsonParser(null).Parse(_source).Settings;
+            var second = new ContentSettingsJsonParser(null).Parse(_source).Settings;
+
+            // Media with equal parameters in separate bags are equal and hash alike.
+            Assert.Equal(first.MediaList[0], second.MediaList[0]);
+            Assert.Equal(first.MediaList[0].GetHashCode(), second.MediaList[0].GetHashCode());
+
+            // Playlists compared through the content interface also compare their children.
+            var main = (SequencePlaylistSettings<MediumSettings>)first.Media[0].Content;
+            var shorter = new SequencePlaylistSettings<MediumSettings>(main.Id, main.Name, main.Fading, main.Sequence.Take(1).ToList(), main.Tags, main.MediaPlan, main.StaticContent, main.Length, main.Transparency, main.Volume, main.Scope, main.Cut);
+            Assert.False(((IEquatable<IContentStructureSettings<MediumSettings>>)main).Equals(shorter));
+
+            // Brushes of one kind compare their colour or module, not only the transparency.
+            Assert.Equal<BrushSettings>(new SolidColorBrushSettings(255, 0, 0), new SolidColorBrushSettings(255, 0, 0));
+            Assert.NotEqual<BrushSettings>(new SolidColorBrushSettings(255, 0, 0), new SolidColorBrushSettings(0, 0, 255));
+            Assert.NotEqual<BrushSettings>(new ModuleBrushSettings("bg"), new ModuleBrushSettings("ticker"));
+
+            // On equal priority the later start wins, and on the same start the earlier end.
+            var start = new DateTime(2026, 12, 14, 10, 0, 0);
+            var shortTask = new ContentTaskSettings(start, start.AddHours(1), 1, "root.display1.primary", main);
+            var longTask = new ContentTaskSettings(start, start.AddHours(2), 1, "root.display1.primary", main);
+            Assert.True(shortTask.HasHigherPriority(longTask));
+            Assert.False(longTask.HasHigherPriority(shortTask));
+            Assert.False(shortTask.HasHigherPriority(new ContentTaskSettings(start.AddMinutes(5), start.AddHours(1), 1, "root.display1.primary", main)));
         }
 
         [Fact]

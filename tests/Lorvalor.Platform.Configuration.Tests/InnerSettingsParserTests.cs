@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Security.Cryptography.X509Certificates;
 using Lorvalor.Platform.Configuration.Parser;
 using Lorvalor.Platform.Configuration.Types;
 using Lorvalor.Platform.Configuration.Types.Settings;
@@ -10,6 +11,8 @@ namespace Lorvalor.Platform.Configuration.Tests
 {
     public class InnerSettingsParserTests
     {
+        private const string CERTIFICATE = "MIIBjTCCATOgAwIBAgIUXaNiRANkGFsclG5dUEu5sMc0nuYwCgYIKoZIzj0EAwIwHDEaMBgGA1UEAwwRcGxheWVyLmxvY2FsLnRlc3QwHhcNMjYxMjEzMjAwMDExWhcNMzYxMjEwMjAwMDExWjAcMRowGAYDVQQDDBFwbGF5ZXIubG9jYWwudGVzdDBZMBMGByqGSM49AgEGCCqGSM49AwEHA0IABBVFp6ESE2dkPZ3EV9wggMEi/yEq5Hkpowx+ZTIXNki86oJe7ketEDlHXXjsIO1jhjfzPGtEQf1DIfndCT26Vh6jUzBRMB0GA1UdDgQWBBRnAk/906a6oCiUjZ79bd4QdbYx0zAfBgNVHSMEGDAWgBRnAk/906a6oCiUjZ79bd4QdbYx0zAPBgNVHRMBAf8EBTADAQH/MAoGCCqGSM49BAMCA0gAMEUCIEB9aNiHNeYCDFhtud4OuE5WHsSscEXOHTlSu8OANq9JAiEA58sZRmJFGlTlhYCaqlBbI7scBmB8Z2EXu2pJDxpSVYo=";
+
         private static readonly SettingsNode TREE = new SettingsNode("Settings", new List<SettingsNode>
         {
             new SettingsNode("Player", new List<SettingsNode>
@@ -65,14 +68,21 @@ namespace Lorvalor.Platform.Configuration.Tests
             Assert.DoesNotContain(colorNode.Children, c => c.Name == "Color");
             Assert.Equal(System.Windows.Media.Color.FromArgb(4, 1, 2, 3), InnerSettingsParser.GetNodeValueAsObject<ColorSettings>(colorNode, null, logger).Color);
 
-            // A value of a derived type records its type name and comes back as that type.
-            var brushNode = InnerSettingsParser.GetNodeFromObject("Background", new ModuleBrushSettings("bg", 0.5), typeof(BrushSettings));
-            var brush = (ModuleBrushSettings)InnerSettingsParser.GetNodeValueAsObject<BrushSettings>(brushNode, null, logger);
+            // A value of a derived type, here one from another assembly, records its type name and
+            // comes back as that type.
+            var brushNode = InnerSettingsParser.GetNodeFromObject("Background", new SettingsTreeTranslatorTests.TickerBrushSettings("bg", 0.5), typeof(BrushSettings));
+            var brush = (SettingsTreeTranslatorTests.TickerBrushSettings)InnerSettingsParser.GetNodeValueAsObject<BrushSettings>(brushNode, null, logger);
             Assert.Equal("bg", brush.ModuleName);
             Assert.Equal(0.5, brush.Transparency);
 
             var limits = new Dictionary<string, List<int>> { { "a", new List<int> { 1, 2 } }, { "b", new List<int>() } };
             Assert.Equal(limits, InnerSettingsParser.GetNodeValueAsObject<Dictionary<string, List<int>>>(InnerSettingsParser.GetNodeFromObject("Limits", limits), null, logger));
+
+            // A null or relative Uri and a certificate come back as they were.
+            var uris = new List<Uri> { new Uri("media/intro.mp4", UriKind.Relative), null };
+            Assert.Equal(uris, InnerSettingsParser.GetNodeValueAsObject<List<Uri>>(InnerSettingsParser.GetNodeFromObject("Uris", uris), null, logger));
+            var certificate = new X509Certificate(Convert.FromBase64String(CERTIFICATE));
+            Assert.Equal(certificate.GetRawCertData(), InnerSettingsParser.GetNodeValueAsObject<X509Certificate>(InnerSettingsParser.GetNodeFromObject("Certificate", certificate), null, logger).GetRawCertData());
             Assert.Empty(logger.Errors);
         }
     }

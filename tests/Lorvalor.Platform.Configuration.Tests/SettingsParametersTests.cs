@@ -60,6 +60,10 @@ namespace Lorvalor.Platform.Configuration.Tests
             Assert.Equal(Bag("items", new object[] { 1L, "x" }, "n", 1L), Bag("items", new object[] { 1L, "x" }, "n", 1L));
             Assert.NotEqual(Bag("items", new object[] { 1L, "x" }), Bag("items", new object[] { 1L, "y" }));
             Assert.NotEqual(Bag("n", 1L), Bag("n", 2L));
+            Assert.Equal(Bag("n", 1L, "m", 2L).GetHashCode(), Bag("m", 2L, "n", 1L).GetHashCode());
+            // Keys held by one side alone make the bags differ, whichever side is asked.
+            Assert.False(Bag("a", 1L).Equals(Bag("b", 1L)));
+            Assert.False(Bag("n", 1L).Equals(Bag("n", 1L, "m", 2L)));
         }
 
         [Fact]

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.Globalization;
 using Lorvalor.Platform.Configuration.Parser;
 using Lorvalor.Platform.Configuration.Types.Log;
 using Lorvalor.Platform.Configuration.Types.Settings;
@@ -28,6 +30,7 @@ namespace Lorvalor.Platform.Configuration.Tests
 
             public string Name { get; }
             public int Volume { get; }
+            [Browsable(false)]
             public bool Muted { get; }
             public DateTime Created { get; }
             public Uri Server { get; }
@@ -38,13 +41,27 @@ namespace Lorvalor.Platform.Configuration.Tests
             public BrushSettings Background { get; }
         }
 
+        /// <summary>
+        /// A brush kind that the player, not this library, defines.
+        /// </summary>
+        public sealed class TickerBrushSettings : ModuleBrushSettings
+        {
+            public TickerBrushSettings(string moduleName, double transparency) : base(moduleName, transparency)
+            {
+            }
+        }
+
         [Fact]
         public void ReflectSettingsToTree_IsParsedBackToTheSameSettings()
         {
             var settings = new KioskSettings("kiosk-7", 70, true, new DateTime(2026, 12, 1, 10, 0, 0), new Uri("https://cms.local.test/"), null,
-                new List<string> { "lobby", "ad" }, new Dictionary<string, double> { { "night", 0.25 } }, new LogParams("proof", "k1", 15), new ModuleBrushSettings("bg", 0.5));
+                new List<string> { "lobby", "ad" }, new Dictionary<string, double> { { "night", 0.25 } }, new LogParams("proof", "k1", 15), new TickerBrushSettings("bg", 0.5));
 
+            // Written under a culture with a decimal comma, read under the test's own.
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
             var tree = SettingsTreeTranslator.ReflectSettingsToTree(settings);
+            CultureInfo.CurrentCulture = culture;
             var back = SettingsTreeTranslator.ParseTreeToSettings<KioskSettings>(tree, new TestLogger());
 
             Assert.Equal(SettingsConstructionNode.Type.InheritedObject, tree.Children.Find(c => c.Name == "Background").NodeType);
@@ -52,7 +69,18 @@ namespace Lorvalor.Platform.Configuration.Tests
             Assert.Equal(settings.Tags, back.Tags);
             Assert.Equal(settings.Levels, back.Levels);
             Assert.Equal(new object[] { "proof", "k1", 15 }, new object[] { back.Log.Type, back.Log.ApiKey, back.Log.Frequency });
-            Assert.Equal("bg", ((ModuleBrushSettings)back.Background).ModuleName);
+            Assert.Equal("bg", ((TickerBrushSettings)back.Background).ModuleName);
+        }
+
+        [Fact]
+        public void ExcludedAttributes_AreLeftOutOfTreeAndSettings()
+        {
+            var settings = new KioskSettings("kiosk-7", 70, true, new DateTime(2026, 12, 1, 10, 0, 0), null, null, null, null, null, null);
+            var without = new List<Attribute> { new BrowsableAttribute(false) };
+
+            Assert.DoesNotContain(SettingsTreeTranslator.ReflectSettingsToTree(settings, new List<Attribute>(), without).Children, c => c.Name == "Muted");
+            var back = SettingsTreeTranslator.ParseTreeToSettings<KioskSettings>(SettingsTreeTranslator.ReflectSettingsToTree(settings), new List<Attribute>(), without, new TestLogger());
+            Assert.Equal(new object[] { "kiosk-7", 70, false }, new object[] { back.Name, back.Volume, back.Muted });
         }
     }
 }

@@ -80,7 +80,8 @@ namespace Lorvalor.Platform.Configuration.Types.Schedule
 		#endregion
 
 		/// <summary>
-		/// Any implementation that is not a ScheduleSettings compares unequal.
+		/// Any implementation that is not a ScheduleSettings compares unequal; the rest compare as
+		/// Equals(object) does, by runtime type and the subclass's members.
 		/// </summary>
 		public bool Equals(IContentStructureSettings<T> other)
 		{
@@ -90,7 +91,7 @@ namespace Lorvalor.Platform.Configuration.Types.Schedule
 				return false;
 			}
 
-			return Equals(o);
+			return Equals((object)o);
 		}
 
 		public bool Equals(ScheduleSettings<T> other)

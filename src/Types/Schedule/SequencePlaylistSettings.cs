@@ -48,7 +48,7 @@ namespace Lorvalor.Platform.Configuration.Types.Schedule
 		{
 			// Prints the length and the child ids joined by ", ".
 			return string.Format("SequencePlaylist: {{{0}}} {{{1}}}", Length,
-				string.Join(", ", Sequence.Select(p => p.Id)));
+				string.Join(", ", Sequence.Select(p => p?.Id)));
 		}
 
 		public bool Equals(SequencePlaylistSettings<T> other)

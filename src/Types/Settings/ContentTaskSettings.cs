@@ -77,12 +77,12 @@ namespace Lorvalor.Platform.Configuration.Types.Settings
 
         /// <summary>
         /// True when this task wins over b: a larger Priority number wins. Example: this 5, b 3
-        /// gives true. On equal priority, this wins when it starts at or after b, so with b at
-        /// 10:00 and this at 10:05 it gives true.
+        /// gives true. On equal priority, this wins when it starts after b, so with b at 10:00 and
+        /// this at 10:05 it gives true; on the same start, the one that ends first wins.
         /// </summary>
         public bool HasHigherPriority(ContentTaskSettings b)
         {
-            return b.Priority < Priority || (b.Priority == Priority && (b.StartTime <= StartTime || (b.StartTime == StartTime && b.EndTime > EndTime)));
+            return b.Priority < Priority || (b.Priority == Priority && (b.StartTime < StartTime || (b.StartTime == StartTime && b.EndTime > EndTime)));
         }
     }
 }

@@ -313,8 +313,6 @@ namespace Lorvalor.Platform.Configuration.Types.Settings
                 hashCode = (hashCode * 397) ^ (this.MimeType != null ? this.MimeType.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ (this.Hash != null ? this.Hash.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ ((int)this.Stretch);
-                // SettingsParameters hashes by reference, so equal media with separate parameter
-                // instances usually hash differently.
                 hashCode = (hashCode * 397) ^ (this.Parameters != null ? this.Parameters.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ (this.Md5 != null ? this.Md5.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ (this.Id != null ? this.Id.GetHashCode() : 0);

@@ -345,9 +345,13 @@ namespace Lorvalor.Platform.Configuration.Types.Settings
         public string UriSerialize()
         {
             StringBuilder toReturn = new StringBuilder();
+            Dictionary<string, object> parametersCopy;
+            lock (_parametersLock)
+            {
+                parametersCopy = new Dictionary<string, object>(_parameters);
+            }
 
-            // This loop reads the dictionary without taking the lock, unlike the other readers.
-            foreach (KeyValuePair<string, object> valuePair in _parameters)
+            foreach (KeyValuePair<string, object> valuePair in parametersCopy)
             {
                 string key = valuePair.Key;
                 object value = valuePair.Value;
@@ -413,14 +417,12 @@ namespace Lorvalor.Platform.Configuration.Types.Settings
                 return true;
             }
 
-            // Two bags differ only when a key present in both has different values, or a sub
-            // parameter key of this one is missing from the other or holds different sub
-            // parameters. Keys found only in this bag's values, and any keys found only in the
-            // other bag, are not compared, so the result can depend on which side is asked. List
-            // values are compared element by element through EList.ListEquals; everything else
-            // goes through object.Equals.
-            if (_parameters.Any(
-                t => other._parameters.ContainsKey(t.Key) &&
+            // Two bags are equal when they hold the same keys, with equal values and equal sub
+            // parameters. List values are compared element by element through EList.ListEquals;
+            // everything else goes through object.Equals.
+            if (_parameters.Count != other._parameters.Count || _subParameters.Count != other._subParameters.Count ||
+                _parameters.Any(
+                t => !other._parameters.ContainsKey(t.Key) ||
                     (!(t.Value is IList<object>) || !(other._parameters[t.Key] is IList<object>) ?
                         !Equals(t.Value, other._parameters[t.Key]) : !EList<IList<object>>.ListEquals(
                         (IList<object>)t.Value, (IList<object>)other._parameters[t.Key]))) ||
@@ -471,12 +473,10 @@ namespace Lorvalor.Platform.Configuration.Types.Settings
         {
             unchecked
             {
-                // This hash is built from the dictionaries' reference hashes, not from their
-                // contents, so two bags that Equals reports as equal will usually hash
-                // differently.
-                var toReturn = (_parameters != null ? _parameters.GetHashCode() : 0) * 397;
+                // Built from the keys, which Equals requires to be the same on both sides.
+                var toReturn = (_parameters != null ? _parameters.Keys.Aggregate(0, (hash, key) => hash ^ key.GetHashCode()) : 0) * 397;
 
-                toReturn ^= (_subParameters != null ? _subParameters.GetHashCode() : 0);
+                toReturn ^= (_subParameters != null ? _subParameters.Keys.Aggregate(0, (hash, key) => hash ^ key.GetHashCode()) : 0);
                 return toReturn;
             }
         }
@@ -760,9 +760,7 @@ namespace Lorvalor.Platform.Configuration.Types.Settings
                 {
                     if (subParametersCopy.ContainsKey(parameterKeyName))
                     {
-                        // This reads the live _subParameters map rather than the snapshot; the key
-                        // was found in the snapshot, and Add never removes entries.
-                        SetPropertySub(_subParameters[parameterKeyName], toReturn, propName, logger);
+                        SetPropertySub(subParametersCopy[parameterKeyName], toReturn, propName, logger);
                     }
                     else
                     {

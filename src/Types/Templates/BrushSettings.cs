@@ -1,10 +1,13 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using Lorvalor.Platform.Configuration.Types.Settings;
 
 namespace Lorvalor.Platform.Configuration.Types.Templates
 {
     /// <summary>
-    /// Base for the brush kinds a region or template can use as background. Equality compares only
-    /// Transparency, but Equals(object) also requires the exact same runtime type.
+    /// Base for the brush kinds a region or template can use as background. Equality requires the
+    /// exact same runtime type, Transparency and the members each kind compares in BrushEquals.
     /// </summary>
     public abstract class BrushSettings : IEquatable<BrushSettings>
     {
@@ -21,9 +24,21 @@ namespace Lorvalor.Platform.Configuration.Types.Templates
         {
             if (ReferenceEquals(null, other)) { return false; }
             if (ReferenceEquals(this, other)) { return true; }
-            // Subclass fields such as colours, points or module name take no part in this
-            // comparison, so two brushes of one kind differ only by Transparency.
-            return Transparency.Equals(other.Transparency);
+            return GetType() == other.GetType() && Transparency.Equals(other.Transparency) && BrushEquals(other);
+        }
+
+        /// <summary>
+        /// Compares the members of the brush kind; other has the same runtime type as this brush.
+        /// </summary>
+        protected abstract bool BrushEquals(BrushSettings other);
+
+        /// <summary>
+        /// Gradient colour points are equal when they hold the same offsets with the same colours.
+        /// </summary>
+        protected static bool ColorPointsEqual(Dictionary<double, ColorSettings> first, Dictionary<double, ColorSettings> second)
+        {
+            return ReferenceEquals(first, second) || first != null && second != null && first.Count == second.Count
+                   && first.All(p => second.TryGetValue(p.Key, out var color) && Equals(p.Value?.Color, color?.Color));
         }
 
         public override bool Equals(object obj)
@@ -36,7 +51,7 @@ namespace Lorvalor.Platform.Configuration.Types.Templates
 
         public override int GetHashCode()
         {
-            // Hashes only Transparency, consistent with Equals(BrushSettings).
+            // Hashes only Transparency, which equal brushes share.
             return Transparency.GetHashCode();
         }
 

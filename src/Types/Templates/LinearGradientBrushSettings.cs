@@ -6,8 +6,7 @@ using Lorvalor.Platform.Configuration.Types.Settings;
 namespace Lorvalor.Platform.Configuration.Types.Templates
 {
     /// <summary>
-    /// Gradient along the line from Start to End. Equality and hashing come from the base, so
-    /// points and stops are not compared.
+    /// Gradient along the line from Start to End.
     /// </summary>
     public class LinearGradientBrushSettings : BrushSettings
     {
@@ -36,6 +35,12 @@ namespace Lorvalor.Platform.Configuration.Types.Templates
             Start = new Point(startX, startY);
             End = new Point(endX, endY);
             GradientColorPoints = gradientColorPoints;
+        }
+
+        protected override bool BrushEquals(BrushSettings other)
+        {
+            var brush = (LinearGradientBrushSettings)other;
+            return Start == brush.Start && End == brush.End && ColorPointsEqual(GradientColorPoints, brush.GradientColorPoints);
         }
     }
 }

@@ -11,5 +11,10 @@ namespace Lorvalor.Platform.Configuration.Types.Templates
         {
             ModuleName = moduleName;
         }
+
+        protected override bool BrushEquals(BrushSettings other)
+        {
+            return string.Equals(ModuleName, ((ModuleBrushSettings)other).ModuleName);
+        }
     }
 }

@@ -6,7 +6,7 @@ using Lorvalor.Platform.Configuration.Types.Settings;
 namespace Lorvalor.Platform.Configuration.Types.Templates
 {
     /// <summary>
-    /// Gradient around Center. Like the other brushes, only Transparency counts for equality.
+    /// Gradient around Center.
     /// </summary>
     public class RadialGradientBrushSettings : BrushSettings
     {
@@ -25,6 +25,12 @@ namespace Lorvalor.Platform.Configuration.Types.Templates
 
         public RadialGradientBrushSettings(double centerX, double centerY, Dictionary<double, ColorSettings> gradientColorPoints, double transparency = 0.0) : this(new Point(centerX, centerY), gradientColorPoints, transparency)
         {
+        }
+
+        protected override bool BrushEquals(BrushSettings other)
+        {
+            var brush = (RadialGradientBrushSettings)other;
+            return Center == brush.Center && ColorPointsEqual(GradientColorPoints, brush.GradientColorPoints);
         }
     }
 }

@@ -24,5 +24,10 @@ namespace Lorvalor.Platform.Configuration.Types.Templates
         public SolidColorBrushSettings(Color color, double transparency = 0.0) : this(new ColorSettings(color), transparency)
         {
         }
+
+        protected override bool BrushEquals(BrushSettings other)
+        {
+            return Equals(Color?.Color, ((SolidColorBrushSettings)other).Color?.Color);
+        }
     }
 }
