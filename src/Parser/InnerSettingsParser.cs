@@ -233,9 +233,9 @@ namespace Lorvalor.Platform.Configuration.Parser
                 {
                     if (value != null)
                     {
-                        // The invariant "G" format is used so that the reading side can parse it
-                        // back with TryParseExact under the same culture.
-                        valueString = ((DateTime) value).ToString("G", CultureInfo.InvariantCulture);
+                        // The round-trip "o" format keeps fractional seconds and the Kind; the
+                        // reading side also accepts the invariant "G" format of older trees.
+                        valueString = ((DateTime) value).ToString("o", CultureInfo.InvariantCulture);
                     }
                 }
 				else if(type.IsArray || SettingsTreeTranslator.TypeDetector.IsList(type))
@@ -455,7 +455,7 @@ namespace Lorvalor.Platform.Configuration.Parser
                     {
                         DateTime returnDate;
 
-                        if ((!isValue || !string.IsNullOrEmpty(currentNode.Value)) && (!string.IsNullOrEmpty(currentNode.Value) && DateTime.TryParseExact(currentNode.Value, "G", CultureInfo.InvariantCulture, DateTimeStyles.None, out returnDate)))
+                        if ((!isValue || !string.IsNullOrEmpty(currentNode.Value)) && (!string.IsNullOrEmpty(currentNode.Value) && DateTime.TryParseExact(currentNode.Value, new[] { "o", "G" }, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out returnDate)))
                         {
                             returnValue = returnDate;
                         }

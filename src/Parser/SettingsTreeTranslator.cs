@@ -167,7 +167,7 @@ namespace Lorvalor.Platform.Configuration.Parser
                     myNodeType = SettingsConstructionNode.Type.DateTime;
                     if (value != null)
                     {
-                        myStringVal = ((DateTime)value).ToString("G", CultureInfo.InvariantCulture);
+                        myStringVal = ((DateTime)value).ToString("o", CultureInfo.InvariantCulture);
                     }
                 }
                     //Array and list types
@@ -464,7 +464,7 @@ namespace Lorvalor.Platform.Configuration.Parser
                 else if (TypeDetector.IsDate(type))
                 {
                     DateTime outDt;
-                    if ((!nullable || !string.IsNullOrEmpty(source.Value)) && (!string.IsNullOrEmpty(source.Value) && DateTime.TryParseExact(source.Value, "G", CultureInfo.InvariantCulture, DateTimeStyles.None, out outDt)))
+                    if ((!nullable || !string.IsNullOrEmpty(source.Value)) && (!string.IsNullOrEmpty(source.Value) && DateTime.TryParseExact(source.Value, new[] { "o", "G" }, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out outDt)))
                     {
                         output = outDt;
                     }
