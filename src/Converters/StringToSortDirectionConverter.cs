@@ -10,7 +10,7 @@ namespace Lorvalor.Platform.Configuration.Converters
         {
             // Only the exact lowercase text "asc" maps to Ascending; "ASC", empty text and any other
             // value give Descending, and a non-string value fails the cast.
-            return (SortDirection) ((string) value == "asc" ? SortDirection.Ascending : SortDirection.Descending);
+            return (string) value == "asc" ? SortDirection.Ascending : SortDirection.Descending;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

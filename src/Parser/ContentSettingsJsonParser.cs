@@ -1164,7 +1164,7 @@ namespace Lorvalor.Platform.Configuration.Parser
             {
                 // vytvoreni planu prerazeni
                 Dictionary<string, Tuple<DateTime, string, string, int, DateTime, string>> endTimeSwaps = new Dictionary<string,Tuple<DateTime, string, string, int, DateTime, string>>();
-                foreach (JObject c in (JArray)contentSwitch)
+                foreach (JObject c in contentSwitch)
                 {
                     string switchType = ((JValue)c["type"]).Value.ToString();
                     string switchName = ((JValue)c["name"]).Value.ToString();
@@ -1444,7 +1444,7 @@ namespace Lorvalor.Platform.Configuration.Parser
             List<ContentTaskSettings> tasks = new List<ContentTaskSettings>();
             if (contentSwitch != null && contentSwitch.Count > 0)
             {
-                foreach (JObject c in (JArray)contentSwitch)
+                foreach (JObject c in contentSwitch)
                 {
                     string target = ((JValue)c["target"]).Value.ToString();
                     DateTime startTime = (DateTime)((JValue)c["startTime"]).Value;
@@ -1646,7 +1646,7 @@ namespace Lorvalor.Platform.Configuration.Parser
 
         private Stretch GetStretching(JValue node)
         {
-            return GetStretching(((JValue)node).Value.ToString());
+            return GetStretching(node.Value.ToString());
         }
 
         /// <summary>

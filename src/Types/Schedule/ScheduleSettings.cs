@@ -147,8 +147,8 @@ namespace Lorvalor.Platform.Configuration.Types.Schedule
 				int hashCode = (Id != null ? Id.GetHashCode() : 0);
 				hashCode = (hashCode*397) ^ (Name != null ? Name.GetHashCode() : 0);
 				hashCode = (hashCode*397) ^ (Fading != null ? Fading.GetHashCode() : 0);
-				hashCode = (hashCode*397) ^ (Tags != null ? ((object)Tags).GetHashCode() : 0);
-				hashCode = (hashCode*397) ^ (MediaPlan != null ? ((object)MediaPlan).GetHashCode() : 0);
+				hashCode = (hashCode*397) ^ (Tags != null ? Tags.GetHashCode() : 0);
+				hashCode = (hashCode*397) ^ (MediaPlan != null ? MediaPlan.GetHashCode() : 0);
 				hashCode = (hashCode*397) ^ (Length != null ? Length.GetHashCode() : 0);
 				hashCode = (hashCode*397) ^ Transparency.GetHashCode();
 				hashCode = (hashCode*397) ^ Volume.GetHashCode();

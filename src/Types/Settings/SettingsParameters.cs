@@ -296,7 +296,7 @@ namespace Lorvalor.Platform.Configuration.Types.Settings
 
             lock (_parametersLock)
             {
-                foreach (KeyValuePair<string, object> keyValuePair in (Dictionary<string, object>)_parameters)
+                foreach (KeyValuePair<string, object> keyValuePair in _parameters)
                 {
                     // A null value throws NullReferenceException here, and each value is turned
                     // into text with its own ToString, so a JObject becomes its JSON text.
@@ -514,7 +514,7 @@ namespace Lorvalor.Platform.Configuration.Types.Settings
         {
             lock (_parametersLock)
             {
-                return ((Dictionary<string, object>)_parameters).GetEnumerator();
+                return _parameters.GetEnumerator();
             }
         }
 

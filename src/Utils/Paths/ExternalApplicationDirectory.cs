@@ -124,10 +124,10 @@ namespace Lorvalor.Platform.Configuration.Utils.Paths
 			{
 				foreach (var filepath in this.DirectoryItem.Filepaths)
 				{
-					searchedPaths.Add((string) filepath);
-					if (File.Exists((string) filepath))
+					searchedPaths.Add(filepath);
+					if (File.Exists(filepath))
 					{
-						return (string) filepath;
+						return filepath;
 					}
 				}
 

@@ -38,7 +38,7 @@ namespace Lorvalor.Platform.Configuration.Utils.Profiles
 
 		public FilePath GetFolderPath(KnownFolder folder, string pathSubfix)
 		{
-			return new FilePath(Path.Combine((string)GetFolderPath(folder), pathSubfix));
+			return new FilePath(Path.Combine(GetFolderPath(folder), pathSubfix));
 		}
 
 		/// <summary>
@@ -150,7 +150,7 @@ namespace Lorvalor.Platform.Configuration.Utils.Profiles
 				throw new ArgumentException(nameof(filePaths));
 			}
 
-			return filePaths.FirstOrDefault(fn => File.Exists((string)fn)) ?? filePaths[0];
+			return filePaths.FirstOrDefault(fn => File.Exists(fn)) ?? filePaths[0];
 		}
 
 		public PlatformSettings GetPlatformSettings()
