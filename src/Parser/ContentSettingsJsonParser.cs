@@ -297,7 +297,7 @@ namespace Lorvalor.Platform.Configuration.Parser
                             // settings.
                             if (_hasHiddenContent)
                             {
-                                dContent = dContent = GetContent<MediumSettings>(_hiddenType, _hiddenId, null, null, null, null, 0, 1, contents: media, media: media, templates: layout, schedules: playlist);
+                                dContent = GetContent<MediumSettings>(_hiddenType, _hiddenId, null, null, null, null, 0, 1, contents: media, media: media, templates: layout, schedules: playlist);
                                 mediaModule = new MediaModuleSettings(type, "hiddenPlayer", innerSettings, dContent, defaultPlayLength, null, transparency, volume);
                                 modules.Add(mediaModule);
                             }
@@ -382,8 +382,7 @@ namespace Lorvalor.Platform.Configuration.Parser
                                     // Without endTimes, every day's end takes the time part of
                                     // DateTime.MaxValue (23:59:59) on the same date as its start.
                                     var endtm = endStrings.Count != 0 ? DateTime.ParseExact(endStrings[i], "HH:mm:ss", CultureInfo.InvariantCulture) : DateTime.MaxValue;
-                                    var nd = loopingDay.AddDays(0);
-                                    var nend = new DateTime(nd.Year, nd.Month, nd.Day, endtm.Hour, endtm.Minute, endtm.Second);
+                                    var nend = new DateTime(loopingDay.Year, loopingDay.Month, loopingDay.Day, endtm.Hour, endtm.Minute, endtm.Second);
                                     priorStamps.Add(new Tuple<DateTime, DateTime>(strt, nend));
                                 }
 
@@ -406,7 +405,7 @@ namespace Lorvalor.Platform.Configuration.Parser
                                         // This keeps the day's own end time before any overnight
                                         // adjustment; it is passed to RepeatDefinition separately
                                         // from the computed length.
-                                        var tmNd = new DateTime(nend.Ticks);
+                                        var tmNd = nend;
                                         // An end at or before the start means the run crosses
                                         // midnight. The end is taken from the next enabled day in
                                         // weekly order, wrapping past Sunday. For example, a
@@ -831,8 +830,7 @@ namespace Lorvalor.Platform.Configuration.Parser
             try
             {
                 var json = JObject.Parse(source);
-                var si = ParseSettingsInfo(json);
-                return si;
+                return ParseSettingsInfo(json);
             }
             catch
             {
@@ -1350,8 +1348,7 @@ namespace Lorvalor.Platform.Configuration.Parser
                 if (length.EndType == PlayLength.ContentEndedType.PreciseEndTime && length.PreciseEndTime >= DateTime.Now) plistContents.Add(playlist);
                 for (int i = 0; i < endTimeSwapsOrdered.Count; i++)
                 {
-                    PlayLength swapPlayLength = null;
-                    swapPlayLength = new PlayLength(PlayLength.ContentEndedType.PreciseEndTime, null, endTimeSwapsOrdered[i].Item5);
+                    PlayLength swapPlayLength = new PlayLength(PlayLength.ContentEndedType.PreciseEndTime, null, endTimeSwapsOrdered[i].Item5);
 
                     // A swap that starts inside an earlier swap of equal or higher priority cuts
                     // the already queued items short at its start.
@@ -1702,12 +1699,12 @@ namespace Lorvalor.Platform.Configuration.Parser
             JObject main = new JObject(); // ROOT
             if (settings.Info != null)
             {
-                JProperty infoProp = new JProperty(new JProperty("info", new JObject(
+                JProperty infoProp = new JProperty("info", new JObject(
                             new JProperty("version", settings.Info.Version),
                             new JProperty("created", settings.Info.Created),
                             new JProperty("source", settings.Info.Source),
                             new JProperty("device", string.Empty)
-                        )));
+                        ));
                 main.Add(infoProp);
             }
             if (settings.CommunicationsLowLevel != null) { }
@@ -1742,8 +1739,8 @@ namespace Lorvalor.Platform.Configuration.Parser
                             });
                         }
                     });
-                    JProperty mediaProp = new JProperty(new JProperty("commonContent",
-                        new JObject(new JProperty("medium", mediaArray))));
+                    JProperty mediaProp = new JProperty("commonContent",
+                        new JObject(new JProperty("medium", mediaArray)));
                     main.Add(mediaProp);
                 }
                 catch (Exception ex)
@@ -1795,12 +1792,12 @@ namespace Lorvalor.Platform.Configuration.Parser
 
 
             #region INFO SETTINGS
-            JProperty infoProp = new JProperty(new JProperty("info", new JObject(
+            JProperty infoProp = new JProperty("info", new JObject(
                 new JProperty("version", settings.Info.Version),
                 new JProperty("created", settings.Info.Created),
                 new JProperty("source", "LorvalorUsbConfigurator"),
                 new JProperty("device", "LorvalorUsbConfigurator")
-            )));
+            ));
 
             main.Add(infoProp);
             #endregion
@@ -1940,11 +1937,11 @@ namespace Lorvalor.Platform.Configuration.Parser
 
             layoutArray.Add(mainLayout);
             // commonContent carries the medium array together with playlist and layout.
-            JProperty layoutProp = new JProperty(new JProperty("commonContent", new JObject(
+            JProperty layoutProp = new JProperty("commonContent", new JObject(
                 new JProperty("medium", mediaArray),
                 new JProperty("playlist", playlistArray),
                 new JProperty("layout", layoutArray)
-            )));
+            ));
             main.Add(layoutProp);
             #endregion
 

@@ -179,7 +179,6 @@ namespace Lorvalor.Platform.Configuration.Parser
                 }
 
                 Type type = value.GetType();
-                bool isNullable = value != null && (type.IsValueType ? Nullable.GetUnderlyingType(type) != null : true) ? true : false;
                 // Nullable wrappers are removed so that the type checks below see the underlying
                 // type.
                 if (type.IsValueType && Nullable.GetUnderlyingType(type) != null)
@@ -368,7 +367,7 @@ namespace Lorvalor.Platform.Configuration.Parser
                 if (currentNode != null)
                 {
                     // True for reference types and Nullable types.
-                    bool isValue = !type.IsValueType || Nullable.GetUnderlyingType(type) != null ? true : false;
+                    bool isValue = !type.IsValueType || Nullable.GetUnderlyingType(type) != null;
                     if (type.IsValueType && Nullable.GetUnderlyingType(type) != null)
                     {
                         type = Nullable.GetUnderlyingType(type);
@@ -448,7 +447,7 @@ namespace Lorvalor.Platform.Configuration.Parser
                     {
                         if ((!isValue || !string.IsNullOrEmpty(currentNode.Value)) && (!string.IsNullOrEmpty(currentNode.Value) && currentNode.Value.Length == 1))
                         {
-                            returnValue = currentNode.Value == "1" ? true : false;
+                            returnValue = currentNode.Value == "1";
                         }
                     }
                     else if (SettingsTreeTranslator.TypeDetector.IsDate(type))
@@ -556,9 +555,7 @@ namespace Lorvalor.Platform.Configuration.Parser
                                 {
                                     var pName = propertyInfo.Name;
                                     var fetchedType = propertyInfo.PropertyType;
-                                    object pValue = null;
-
-                                    pValue = GetNodeValueAsObject(currentNode.Children.FirstOrDefault(k => k.Name == pName), fetchedType, logger);
+                                    object pValue = GetNodeValueAsObject(currentNode.Children.FirstOrDefault(k => k.Name == pName), fetchedType, logger);
                                     myProperties.Add(pName, new Tuple<Type, object>(fetchedType, pValue));
                                 }
 

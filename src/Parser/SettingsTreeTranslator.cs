@@ -457,7 +457,7 @@ namespace Lorvalor.Platform.Configuration.Parser
                 {
                     if ((!nullable || !string.IsNullOrEmpty(source.Value)) && (!string.IsNullOrEmpty(source.Value) && source.Value.Length == 1))
                     {
-                        output = (source.Value == "1" ? true : false);
+                        output = source.Value == "1";
                     }
                 }
                     //Handling dates
@@ -577,10 +577,8 @@ namespace Lorvalor.Platform.Configuration.Parser
                         {
                             var pName = x.Name;
                             var pType = x.PropertyType;
-                            object pVal = null;
-
                             //Construct inner object
-                            pVal = ParseTreeToObject(source.Children.FirstOrDefault(k => k.Name == pName), pType, null, attrsWithout, logger);
+                            object pVal = ParseTreeToObject(source.Children.FirstOrDefault(k => k.Name == pName), pType, null, attrsWithout, logger);
 
                             //Add to output object
                             myProperties.Add(pName, new Tuple<Type, object>(pType, pVal));

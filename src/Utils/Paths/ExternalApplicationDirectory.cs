@@ -318,9 +318,7 @@ namespace Lorvalor.Platform.Configuration.Utils.Paths
 		{
 			foreach (var kvp in DETECTORS)
 			{
-				var detector = kvp.Value;
-
-				detector.Search();
+				kvp.Value.Search();
 			}
 		}
 	}
