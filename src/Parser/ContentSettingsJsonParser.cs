@@ -1008,10 +1008,10 @@ namespace Lorvalor.Platform.Configuration.Parser
                             string plName = ((JValue)plist["name"]).Value.ToString();
                             string schedulerType = ((JValue)plist["scheduler"]["type"]).Value.ToString();
                             string schedulerScope = plist["scheduler"]["scope"] != null ? ((JValue)plist["scheduler"]["scope"]).Value.ToString() : null;
-                            int sechdulerCut = 0;
+                            int schedulerCut = 0;
                             if (plist["scheduler"]["cut"] != null)
                             {
-                                int.TryParse(((JValue)plist["scheduler"]["cut"]).Value.ToString(), out sechdulerCut);
+                                int.TryParse(((JValue)plist["scheduler"]["cut"]).Value.ToString(), out schedulerCut);
 
                             }
                             // The caller's volume is always replaced by the playlist's own volume,
@@ -1022,7 +1022,7 @@ namespace Lorvalor.Platform.Configuration.Parser
                                 volume = plist["volume"] != null && !string.IsNullOrEmpty(((JValue)plist["volume"]).Value.ToString()) ? int.Parse(((JValue)plist["volume"]).Value.ToString()) / 100.0 : 1.0;
                             }
                             // An empty scope disables cut.
-                            if (schedulerScope != null && schedulerScope.Equals(string.Empty)) sechdulerCut = 0;
+                            if (schedulerScope != null && schedulerScope.Equals(string.Empty)) schedulerCut = 0;
                             if (schedulerType == "linear" || schedulerType == "shuffle") // Linearni planovac
                             {
                                 List<IContentStructureSettings<T>> tracks = new List<IContentStructureSettings<T>>();
@@ -1075,11 +1075,11 @@ namespace Lorvalor.Platform.Configuration.Parser
                                 }
                                 if (schedulerType == "linear")
                                 {
-                                    settings = new SequencePlaylistSettings<T>(plId, plName, null, tracks, tags, mediaPlans, staticContent, length, transparency, volume, schedulerScope, sechdulerCut);
+                                    settings = new SequencePlaylistSettings<T>(plId, plName, null, tracks, tags, mediaPlans, staticContent, length, transparency, volume, schedulerScope, schedulerCut);
                                 }
                                 if (schedulerType == "shuffle")
                                 {
-                                    settings = new ShufflePlaylistSettings<T>(plId, plName, null, tracks, tags, mediaPlans, staticContent, length, transparency, volume, schedulerScope, sechdulerCut);
+                                    settings = new ShufflePlaylistSettings<T>(plId, plName, null, tracks, tags, mediaPlans, staticContent, length, transparency, volume, schedulerScope, schedulerCut);
                                 }
                             }
                             else if (schedulerType == "dynamic")// Dynamicky planovac
@@ -1137,7 +1137,7 @@ namespace Lorvalor.Platform.Configuration.Parser
                                         dyExcludingTags.Add(((JValue)tag["name"]).Value.ToString());
                                     }
                                 }
-                                settings = new DynamicPlaylistSettings<T>(plId, plName, null, dytracks, dyExcludingTags, tags, mediaPlans, staticContent, length, transparency, volume, schedulerScope, sechdulerCut);
+                                settings = new DynamicPlaylistSettings<T>(plId, plName, null, dytracks, dyExcludingTags, tags, mediaPlans, staticContent, length, transparency, volume, schedulerScope, schedulerCut);
 
                             }
                         }
@@ -1606,7 +1606,7 @@ namespace Lorvalor.Platform.Configuration.Parser
         /// </summary>
         private PlayLength GetPlayLength(JObject node)
         {
-            PlayLength setNode = null;
+            PlayLength playLength = null;
             if (node != null && node["endType"] != null)
             {
 
@@ -1617,11 +1617,11 @@ namespace Lorvalor.Platform.Configuration.Parser
                 // endTime is parsed with the current culture.
                 DateTime? endTime = node["endTime"] != null && node["endTime"].Type != JTokenType.Null ? (DateTime?)DateTime.Parse(((JValue)node["endTime"]).Value.ToString()) : default(DateTime?);
 
-                setNode = new PlayLength(type, timeLength, endTime);
+                playLength = new PlayLength(type, timeLength, endTime);
 
 
             }
-            return setNode;
+            return playLength;
         }
 
         /// <summary>
@@ -1959,13 +1959,13 @@ namespace Lorvalor.Platform.Configuration.Parser
             {
                 // The token must be an integer string; a non-numeric value throws and fails the
                 // task module.
-                var count = int.Parse(obj.ToString());
+                var mask = int.Parse(obj.ToString());
                 var days = new bool[7];
                 for (int i = 0; i < 7; i++)
                 {
                     // Bit i maps to the Monday-first index i. For example, 96 (bits 5 and 6)
                     // enables only Saturday and Sunday.
-                    days[i] = ((count >> i) & 1) != 0;
+                    days[i] = ((mask >> i) & 1) != 0;
                 }
                 return days;
             }

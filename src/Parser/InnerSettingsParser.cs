@@ -121,7 +121,7 @@ namespace Lorvalor.Platform.Configuration.Parser
 
         public static Dictionary<string, string> GetNodeValueAsDictionary(SettingsNode tree, string Path)
         {
-            Dictionary<string, string> returnList = null;
+            Dictionary<string, string> returnDict = null;
             SettingsNode fetchedNode = GetNode(tree, Path);
             if (fetchedNode != null)
             {
@@ -130,10 +130,10 @@ namespace Lorvalor.Platform.Configuration.Parser
                 // ToDictionary throws when two items share the same key.
                 if (fetchedNode.Children.All(ch => ch.Children.Count == 2 && ch.Children.Any(ch2 => ch2.Name.ToUpper() == "KEY") && ch.Children.Any(ch2 => ch2.Name.ToUpper() == "VALUE")))
                 {
-                    returnList = fetchedNode.Children.ToDictionary<SettingsNode, string, string>(dch => dch.Children.First(kch => kch.Name.ToUpper()=="KEY").Value, dch2 => dch2.Children.First(vch => vch.Name.ToUpper()=="VALUE").Value);
+                    returnDict = fetchedNode.Children.ToDictionary<SettingsNode, string, string>(dch => dch.Children.First(kch => kch.Name.ToUpper()=="KEY").Value, dch2 => dch2.Children.First(vch => vch.Name.ToUpper()=="VALUE").Value);
                 }
             }
-            return returnList;
+            return returnDict;
         }
 
         public static SettingsNode GetNodeFromValue(string nodeName, string value)
@@ -367,7 +367,7 @@ namespace Lorvalor.Platform.Configuration.Parser
                 if (currentNode != null)
                 {
                     // True for reference types and Nullable types.
-                    bool isValue = !type.IsValueType || Nullable.GetUnderlyingType(type) != null;
+                    bool isNullable = !type.IsValueType || Nullable.GetUnderlyingType(type) != null;
                     if (type.IsValueType && Nullable.GetUnderlyingType(type) != null)
                     {
                         type = Nullable.GetUnderlyingType(type);
@@ -379,7 +379,7 @@ namespace Lorvalor.Platform.Configuration.Parser
                     }
                     else if (type.IsEnum)
                     {
-                        if ((isValue && !string.IsNullOrEmpty(currentNode.Value)) || !string.IsNullOrEmpty(currentNode.Value))
+                        if ((isNullable && !string.IsNullOrEmpty(currentNode.Value)) || !string.IsNullOrEmpty(currentNode.Value))
                         {
                             try
                             {
@@ -404,7 +404,7 @@ namespace Lorvalor.Platform.Configuration.Parser
                     }
                     else if (SettingsTreeTranslator.TypeDetector.IsCert(type))
                     {
-                        if ((isValue && !string.IsNullOrEmpty(currentNode.Value)) || !string.IsNullOrEmpty(currentNode.Value))
+                        if ((isNullable && !string.IsNullOrEmpty(currentNode.Value)) || !string.IsNullOrEmpty(currentNode.Value))
                         {
                             try
                             {
@@ -421,7 +421,7 @@ namespace Lorvalor.Platform.Configuration.Parser
                     }
                     else if (SettingsTreeTranslator.TypeDetector.IsTimespan(type))
                     {
-                        if ((isValue && !string.IsNullOrEmpty(currentNode.Value)) || !string.IsNullOrEmpty(currentNode.Value))
+                        if ((isNullable && !string.IsNullOrEmpty(currentNode.Value)) || !string.IsNullOrEmpty(currentNode.Value))
                         {
                             try
                             {
@@ -438,14 +438,14 @@ namespace Lorvalor.Platform.Configuration.Parser
                     }
                     else if (SettingsTreeTranslator.TypeDetector.IsNumeric(type))
                     {
-                        if (!isValue || !string.IsNullOrEmpty(currentNode.Value))
+                        if (!isNullable || !string.IsNullOrEmpty(currentNode.Value))
                         {
                             returnValue = SettingsTreeTranslator.TypeDetector.GetNumericVal(type, currentNode.Value);
                         }
                     }
                     else if (SettingsTreeTranslator.TypeDetector.IsBool(type))
                     {
-                        if ((!isValue || !string.IsNullOrEmpty(currentNode.Value)) && (!string.IsNullOrEmpty(currentNode.Value) && currentNode.Value.Length == 1))
+                        if ((!isNullable || !string.IsNullOrEmpty(currentNode.Value)) && (!string.IsNullOrEmpty(currentNode.Value) && currentNode.Value.Length == 1))
                         {
                             returnValue = currentNode.Value == "1";
                         }
@@ -454,7 +454,7 @@ namespace Lorvalor.Platform.Configuration.Parser
                     {
                         DateTime returnDate;
 
-                        if ((!isValue || !string.IsNullOrEmpty(currentNode.Value)) && (!string.IsNullOrEmpty(currentNode.Value) && DateTime.TryParseExact(currentNode.Value, new[] { "o", "G" }, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out returnDate)))
+                        if ((!isNullable || !string.IsNullOrEmpty(currentNode.Value)) && (!string.IsNullOrEmpty(currentNode.Value) && DateTime.TryParseExact(currentNode.Value, new[] { "o", "G" }, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out returnDate)))
                         {
                             returnValue = returnDate;
                         }

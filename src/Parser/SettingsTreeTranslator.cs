@@ -737,24 +737,24 @@ namespace Lorvalor.Platform.Configuration.Parser
                                 }
                                 break;
                             case TypeCode.Int16:
-                                short short16Parse;
-                                if (short.TryParse(val, out short16Parse))
+                                short shortParse;
+                                if (short.TryParse(val, out shortParse))
                                 {
-                                    value = short16Parse;
+                                    value = shortParse;
                                 }
                                 break;
                             case TypeCode.Int32:
-                                int short32Parse;
-                                if (int.TryParse(val, out short32Parse))
+                                int intParse;
+                                if (int.TryParse(val, out intParse))
                                 {
-                                    value = short32Parse;
+                                    value = intParse;
                                 }
                                 break;
                             case TypeCode.Int64:
-                                long short64Parse;
-                                if (long.TryParse(val, out short64Parse))
+                                long longParse;
+                                if (long.TryParse(val, out longParse))
                                 {
-                                    value = short64Parse;
+                                    value = longParse;
                                 }
                                 break;
                             case TypeCode.SByte:
@@ -772,24 +772,24 @@ namespace Lorvalor.Platform.Configuration.Parser
                                 }
                                 break;
                             case TypeCode.UInt16:
-                                ushort ushort16Parse;
-                                if (ushort.TryParse(val, out ushort16Parse))
+                                ushort ushortParse;
+                                if (ushort.TryParse(val, out ushortParse))
                                 {
-                                    value = ushort16Parse;
+                                    value = ushortParse;
                                 }
                                 break;
                             case TypeCode.UInt32:
-                                uint ushort32Parse;
-                                if (uint.TryParse(val, out ushort32Parse))
+                                uint uintParse;
+                                if (uint.TryParse(val, out uintParse))
                                 {
-                                    value = ushort32Parse;
+                                    value = uintParse;
                                 }
                                 break;
                             case TypeCode.UInt64:
-                                ulong ushort64Parse;
-                                if (ulong.TryParse(val, out ushort64Parse))
+                                ulong ulongParse;
+                                if (ulong.TryParse(val, out ulongParse))
                                 {
-                                    value = ushort64Parse;
+                                    value = ulongParse;
                                 }
                                 break;
                         }

@@ -90,48 +90,48 @@ namespace Lorvalor.Platform.Configuration.Types
 									return null;
 							}
 
-							uint ic = 1;
+							uint intervalCount = 1;
 							if (leftParts.Count > 1)
 							{
 								// A missing or unparsable count falls back to 1, so "week" alone
 								// means every week.
-								if (!uint.TryParse(leftParts[1], out ic))
-								{ ic = 1; }
+								if (!uint.TryParse(leftParts[1], out intervalCount))
+								{ intervalCount = 1; }
 							}
 
 							WeekDay? day = null;
 							if (leftParts.Count > 2)
 							{
-								int wd = 0;
-								if (int.TryParse(leftParts[2], out wd))
+								int dayNumber = 0;
+								if (int.TryParse(leftParts[2], out dayNumber))
 								{
 									// A number outside 0–6 leaves Day null without raising an
 									// error.
-									if (wd >= 0 && wd <= 6)
-									{ day = (WeekDay) wd; }
+									if (dayNumber >= 0 && dayNumber <= 6)
+									{ day = (WeekDay) dayNumber; }
 								}
 								else
 									day = null;
 							}
 
-							uint? don = null;
+							uint? dayOrderNumber = null;
 							if (leftParts.Count > 3)
 							{
-								uint nWd = 0;
-								if (uint.TryParse(leftParts[3], out nWd))
-								{ don = nWd; }
+								uint orderNumber = 0;
+								if (uint.TryParse(leftParts[3], out orderNumber))
+								{ dayOrderNumber = orderNumber; }
 								else
-									don = null;
+									dayOrderNumber = null;
 							}
 
 							List<WeekDay> affectedDays = new List<WeekDay>();
 							if (leftParts.Count > 4)
 							{
 								List<string> strDays = leftParts[4].Split(',').ToList();
-								int ad;
+								int affectedDay;
 								// Invalid or out-of-range entries are silently skipped, so "1,x,9"
 								// gives only 1.
-								affectedDays = strDays.Where(s => int.TryParse(s, out ad) && ad >= 0 && ad <= 6).Select(s => (WeekDay) int.Parse(s)).ToList();
+								affectedDays = strDays.Where(s => int.TryParse(s, out affectedDay) && affectedDay >= 0 && affectedDay <= 6).Select(s => (WeekDay) int.Parse(s)).ToList();
 							}
 
 							string info = string.Empty;
@@ -140,7 +140,7 @@ namespace Lorvalor.Platform.Configuration.Types
 								info = parts[1];
 							}
 
-							retVal = new TimeIntervalDefinition(type, ic, day, don, affectedDays, info);
+							retVal = new TimeIntervalDefinition(type, intervalCount, day, dayOrderNumber, affectedDays, info);
 						}
 					}
 				}

@@ -19,7 +19,7 @@ namespace Lorvalor.Platform.Configuration.Settings.Serialization
     internal class PlatformSettingsSerializer
     {
         private const string NEW_EXTENSION = ".new";
-        private const string BACKUP_EXTESION = ".bak";
+        private const string BACKUP_EXTENSION = ".bak";
 
         /// <summary>
         /// Maps a version to a one-step converter. Each step must return a newer version, or the
@@ -137,14 +137,14 @@ namespace Lorvalor.Platform.Configuration.Settings.Serialization
 
                         // The old file is kept as "<destination>.bak". When no destination exists
                         // yet, the temp file is just moved and no backup is made.
-                        FileReplace(destination + NEW_EXTENSION, destination, destination + BACKUP_EXTESION);
+                        FileReplace(destination + NEW_EXTENSION, destination, destination + BACKUP_EXTENSION);
 
                         // The replaced file is checked again. On failure the backup is moved back
                         // over the destination.
                         if (Load(destination) == null)
                         {
                             _logger?.Error(this, "Created file is invalid. Cannot parse content. Will try to revert the settings file.");
-                            FileReplace(destination + BACKUP_EXTESION, destination, null);
+                            FileReplace(destination + BACKUP_EXTENSION, destination, null);
                             return false;
                         }
 

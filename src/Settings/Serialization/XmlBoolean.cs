@@ -33,10 +33,10 @@ namespace Lorvalor.Platform.Configuration.Settings.Serialization
             return new XmlBoolean(b);
         }
 
-        public static implicit operator bool(XmlBoolean xci)
+        public static implicit operator bool(XmlBoolean xmlBoolean)
         {
             // A null wrapper converts to false rather than throwing.
-            return xci?.Value ?? false;
+            return xmlBoolean?.Value ?? false;
         }
 
         public static implicit operator XmlBoolean(string str)
@@ -48,9 +48,9 @@ namespace Lorvalor.Platform.Configuration.Settings.Serialization
         /// Writes bool.ToString(), so output is "True" or "False". Convert accepts this when
         /// reading back.
         /// </summary>
-        public static implicit operator string(XmlBoolean xci)
+        public static implicit operator string(XmlBoolean xmlBoolean)
         {
-            return ((bool) xci).ToString();
+            return ((bool) xmlBoolean).ToString();
         }
 
         public override string ToString()

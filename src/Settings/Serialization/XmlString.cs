@@ -36,9 +36,9 @@ namespace Lorvalor.Platform.Configuration.Settings.Serialization
             return new XmlString(str);
         }
 
-        public static implicit operator string(XmlString xci)
+        public static implicit operator string(XmlString xmlString)
         {
-            return xci?.Value;
+            return xmlString?.Value;
         }
 
         public XmlSchema GetSchema()

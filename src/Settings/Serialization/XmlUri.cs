@@ -28,14 +28,14 @@ namespace Lorvalor.Platform.Configuration.Settings.Serialization
             Value = uri;
         }
 
-        public static implicit operator XmlUri(Uri ci)
+        public static implicit operator XmlUri(Uri uri)
         {
-            return new XmlUri(ci);
+            return new XmlUri(uri);
         }
 
-        public static implicit operator Uri(XmlUri xci)
+        public static implicit operator Uri(XmlUri xmlUri)
         {
-            return xci?.Value;
+            return xmlUri?.Value;
         }
 
         public static implicit operator XmlUri(string str)
@@ -43,11 +43,11 @@ namespace Lorvalor.Platform.Configuration.Settings.Serialization
             return new XmlUri(str);
         }
 
-        public static implicit operator string(XmlUri xci)
+        public static implicit operator string(XmlUri xmlUri)
         {
             // Uses OriginalString, so the written text matches what was read rather than a
             // normalized form.
-            return xci?.Value?.OriginalString;
+            return xmlUri?.Value?.OriginalString;
         }
 
         public XmlSchema GetSchema()

@@ -692,16 +692,16 @@ namespace Lorvalor.Platform.Configuration.Types.Settings
                 return null;
             }
 
-            string key1 = this.TryGetAsString(key);
+            string stringValue = this.TryGetAsString(key);
 
-            if (key1 == null)
+            if (stringValue == null)
             {
                 return null;
             }
 
             // Enum.TryParse also accepts numeric text, so "7" succeeds even when 7 is not a
             // defined member.
-            if (!Enum.TryParse(key1, ignoreCase, out T result))
+            if (!Enum.TryParse(stringValue, ignoreCase, out T result))
             {
                 return null;
             }

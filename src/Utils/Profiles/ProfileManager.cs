@@ -14,7 +14,7 @@ namespace Lorvalor.Platform.Configuration.Utils.Profiles
 		public PlatformProfile[] Profiles { get; set; }
 		public PlatformProfile SelectedProfile { get; }
 
-		private const string LORVALOR_PLAFORM_OLD = @"C:\lorvalor-platform\";
+		private const string LORVALOR_PLATFORM_OLD = @"C:\lorvalor-platform\";
 		private const string DEFAULT_PROFILE_NAME = "Platform";
 		private static readonly string LORVALOR_PROFILES_DIR = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Ki-Wi Digital");
 		private const string KEY_STARTUP_PROFILE = "StartupProfile";
@@ -126,7 +126,7 @@ namespace Lorvalor.Platform.Configuration.Utils.Profiles
 
 			// The old fixed location is always listed, even if it doesn't exist, so Profiles is
 			// never empty after discovery.
-			yield return LORVALOR_PLAFORM_OLD;
+			yield return LORVALOR_PLATFORM_OLD;
 		}
 
 		private static IEnumerable<PlatformProfile> GetProfiles(IEnumerable<string> possibleProfileDirs)
@@ -155,8 +155,8 @@ namespace Lorvalor.Platform.Configuration.Utils.Profiles
 				}
 			};
 
-			const int MAX_ATEMPTS = 1000;
-			for (int i = 1; i < MAX_ATEMPTS; i++)
+			const int MAX_ATTEMPTS = 1000;
+			for (int i = 1; i < MAX_ATTEMPTS; i++)
 			{
 				string dir = getDirWithId(i);
 				if (!Directory.Exists(dir) && canBeUsed(dir))
