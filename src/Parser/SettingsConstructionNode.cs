@@ -50,7 +50,7 @@ namespace Lorvalor.Platform.Configuration.Parser
 
         /// <summary>
         /// The name of the object if this instance is a list, dictionary,
-        ///  or object type, such that the parser need not be in znc  with the config
+        ///  or object type, such that the parser need not be in sync with the config
         /// file itself.
         /// </summary>
         public string ObjectName

@@ -196,8 +196,8 @@ namespace Lorvalor.Platform.Configuration.Types.Settings
                 return true;
             }
 
-            // Parameters are compared with SettingsParameters.Equals, so its one-sided key
-            // comparison applies here too.
+            // Parameters are compared with SettingsParameters.Equals, which needs the same keys
+            // on both sides.
             return string.Equals(this.Name, other.Name) && string.Equals(this.FileName, other.FileName)
                    && Equals(this.UriPath, other.UriPath) && string.Equals(this.MimeType, other.MimeType)
                    && string.Equals(this.Hash, other.Hash) && this.Stretch == other.Stretch
