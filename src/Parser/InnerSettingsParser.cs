@@ -542,10 +542,7 @@ namespace Lorvalor.Platform.Configuration.Parser
                             {
                                 if (currentNode.Attributes.Any(kv => kv.Key == "ObjectName"))
                                 {
-                                    // The full name carries no assembly name, so a type outside
-                                    // this assembly and mscorlib is found among the loaded ones.
-                                    var objectName = currentNode.Attributes["ObjectName"];
-                                    type = Type.GetType(objectName) ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(objectName)).FirstOrDefault(t => t != null);
+                                    type = SettingsTreeTranslator.TypeDetector.FindType(currentNode.Attributes["ObjectName"]);
                                 }
                             }
                             Dictionary<string, Tuple<Type, object>> myProperties = new Dictionary<string, Tuple<Type, object>>();

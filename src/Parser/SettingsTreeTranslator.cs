@@ -557,8 +557,7 @@ namespace Lorvalor.Platform.Configuration.Parser
                     {
                         if (!string.IsNullOrEmpty(source.ObjectName))
                         {
-                            // The name carries no assembly name, so the loaded assemblies are searched too.
-                            type = Type.GetType(source.ObjectName) ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(source.ObjectName)).FirstOrDefault(t => t != null);
+                            type = TypeDetector.FindType(source.ObjectName);
                         }
                     }
 
@@ -703,6 +702,15 @@ namespace Lorvalor.Platform.Configuration.Parser
             /// Function to detect whether the type is a certificate.
             /// </summary>
             public static Func<Type, bool> IsCert = x => x == typeof(X509Certificate);
+
+            /// <summary>
+            /// Finds a type by its full name. The name carries no assembly name, so a type outside
+            /// this assembly and mscorlib is looked up among the loaded assemblies.
+            /// </summary>
+            internal static Type FindType(string fullName)
+            {
+                return Type.GetType(fullName) ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(fullName)).FirstOrDefault(t => t != null);
+            }
 
             /// <summary>
             /// Converts string value to type
